@@ -435,6 +435,7 @@ namespace Mirilix.Tab
 			this.checkBoxTransferBlockAttributeData.Size = new System.Drawing.Size(304, 20);
 			this.checkBoxTransferBlockAttributeData.TabIndex = 4;
 			this.checkBoxTransferBlockAttributeData.Text = "Transfer Block Attribute Data";
+			this.checkBoxTransferBlockAttributeData.CheckedChanged += new System.EventHandler(this.checkBoxTransferBlockAttributeData_CheckedChanged);
 			// 
 			// checkBoxDrawingEntities
 			// 

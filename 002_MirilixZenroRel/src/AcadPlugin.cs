@@ -102,6 +102,40 @@ namespace Mirilix.ZenroRel
 
         #region  Interface implementation
 
+        [DispId(1)]
+        public override bool Initialize(object pNativeApp)
+        {
+            bool bRet = true;
+            try
+            {
+                PushbuttonPub.log.Begin(CLASS_NAME + "Initialize()");
+
+                // Without a host application the plug-in starts AutoCAD itself; QuitApp ends it.
+                m_oNativeApp = (pNativeApp != null) ? pNativeApp : new AcadApplication();
+                m_oAcadApp = (AcadApplication)m_oNativeApp;
+                m_oGlobalConversionSettings = new AcadConversionSettings();
+                m_oNativeDocs.Clear();
+
+                // Preferences still set by a run that did not end are put back first.
+                AcadResetPrefs();
+                SaveMedias();
+
+                m_oAcadApp.EndOpen += new _DAcadApplicationEvents_EndOpenEventHandler(OnDocOpenX);
+                m_oAcadApp.NewDrawing += new _DAcadApplicationEvents_NewDrawingEventHandler(OnDocNewX);
+                m_oAcadApp.BeginSave += new _DAcadApplicationEvents_BeginSaveEventHandler(OnDocBeginSave);
+            }
+            catch (Exception oEx)
+            {
+                PushbuttonPub.log.Err(CLASS_NAME + "Initialize()", null, oEx);
+                bRet = false;
+            }
+            finally
+            {
+                PushbuttonPub.log.End(bRet.ToString());
+            }
+            return bRet;
+        }
+
         [DispId(2)]
         public override bool InitializeNoApp()
         {
@@ -340,12 +374,12 @@ namespace Mirilix.ZenroRel
                         oDest.SetPageTransparentcy(strTransOption, dbTransAlpha);
                     }
 
-                    pbSaveAsResultEnu iResult = oDest.SaveAs((int)oDoc.HWND, strPdfFile, pbColorDepthEnu.pbcd24Bit, 72, pOpenInViewer, pDeletePsFile, false);
+                    pbSaveAsResultEnu iResult = oDest.SaveAs((int)oDoc.HWND, strPdfFile, pbColorDepthEnu.c24BitColor, 72, pOpenInViewer, pDeletePsFile, false);
 
                     // A user cancel gets no message and no LastPDFFolder update.
-                    if (iResult != pbSaveAsResultEnu.pbsrUserCanceled)
+                    if (iResult != pbSaveAsResultEnu.UserCancel)
                     {
-                        if (iResult == pbSaveAsResultEnu.pbsrReaderNotInstalled)
+                        if (iResult == pbSaveAsResultEnu.ViewerNotInstalled)
                         {
                             PushbuttonPub.log.Err(null, "ERROR: READER NOT INSTALLED", null);
                             MsgBox("MSG_ERR_READER_NOT_INSTALLED", Path.GetExtension(strPdfFile));
@@ -628,6 +662,59 @@ namespace Mirilix.ZenroRel
                 PushbuttonPub.log.End(bRet.ToString());
             }
             return bRet;
+        }
+
+        /// <summary>
+        /// Saves a Media entry for every paper size of the Mirilix PC3 device, read through a new drawing;
+        /// the Display choice of an entry already saved is kept.
+        /// </summary>
+        private void SaveMedias()
+        {
+            AcadDocument oActive = m_oAcadApp.ActiveDocument;
+            AcadDocument oTmpDoc = null;
+            try
+            {
+                PushbuttonPub.log.Begin(CLASS_NAME + "SaveMedias()");
+                if (!AcadSetPrefs())
+                {
+                    return;
+                }
+                oTmpDoc = m_oAcadApp.Documents.Add();
+                AcadLayout oLayout = oTmpDoc.ActiveLayout;
+                oLayout.ConfigName = GetMirilixPrinter(600);
+                oLayout.RefreshPlotDeviceInfo();
+                foreach (string strName in (string[])oLayout.GetCanonicalMediaNames())
+                {
+                    oLayout.CanonicalMediaName = strName;
+                    double dWidth, dHeight;
+                    oLayout.GetPaperSize(out dWidth, out dHeight);
+                    string strLocalName = oLayout.GetLocaleMediaName(strName);
+                    if (strLocalName.IndexOf("Inches") > -1)
+                    {
+                        dWidth /= 25.4;
+                        dHeight /= 25.4;
+                    }
+                    Media oSaved = new Media(strName);
+                    new Media(strName, strLocalName, dWidth, dHeight, oSaved.LocalName == null || oSaved.Display).Save();
+                }
+            }
+            catch (Exception oEx)
+            {
+                PushbuttonPub.log.Err(CLASS_NAME + "SaveMedias()", null, oEx);
+            }
+            finally
+            {
+                if (oTmpDoc != null)
+                {
+                    oTmpDoc.Close(false, null);
+                }
+                if (oActive != null)
+                {
+                    oActive.Activate();
+                }
+                AcadResetPrefs();
+                PushbuttonPub.log.End(null);
+            }
         }
 
         private ArrayList GetPlotLayoutList(AcadDocument pAcadDoc)

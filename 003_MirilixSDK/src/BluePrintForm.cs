@@ -12,7 +12,7 @@ using System.Xml;
 using Mirilix.Utilities;
 using Mirilix.Utilities.GUI;
 
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
 
 using Microsoft.Win32;

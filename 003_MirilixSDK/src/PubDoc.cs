@@ -6,7 +6,6 @@ namespace Mirilix.SDK
 	using Mirilix.Brewery;
 	using Mirilix.Brewery.PDFMark;
 
-	using Mirilix.SDK.PDFMark;
 
 	/// <summary>
 	/// Documentation
@@ -253,11 +252,11 @@ namespace Mirilix.SDK
 				if (sTargetFolder != null && sTargetFolder.Length > 0 && !System.IO.Directory.Exists(sTargetFolder)) 
 					System.IO.Directory.CreateDirectory(sTargetFolder);
 
-				eSaveResult = this.m_oPsDoc.SaveAsEx(hWnd, pFileName,
+				eSaveResult = (pbSaveAsResultEnu) this.m_oPsDoc.SaveAsEx(hWnd, pFileName,
 					102,
                     (pbConverterEnu) 0,
                     (pbFileTypeEnu) 0,      //Deprecat code should be 0 now
-					(pbColorDepthEnu) pColorDepth, 
+					(Mirilix.Brewery.PDFMark.pbColorDepthEnu) pColorDepth, 
 					pImageResolution, true,
 					pDeletePS, true, pOpenInViewer, pSilent);
 

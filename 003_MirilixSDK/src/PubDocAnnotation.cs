@@ -3,7 +3,6 @@ namespace Mirilix.SDK
 	using System;
 	using Mirilix.Brewery;
 	using Mirilix.Brewery.PDFMark;	
-	using Mirilix.SDK.PDFMark;
 	using System.Runtime.InteropServices;
 
 	/// <summary>

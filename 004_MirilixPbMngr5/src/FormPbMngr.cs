@@ -1667,7 +1667,7 @@ public class FormPbMngr : System.Windows.Forms.Form
 			}
 
 			// Every media entry saves its own state, whether or not it was changed.
-			foreach (Media m in checkedListBoxPageSizes.Items)
+			foreach (Mirilix.SDK.Media m in checkedListBoxPageSizes.Items)
 				m.Save();
 
 			if (this.textBoxPC3Folder.Text != m_sPC3Path)
@@ -2120,14 +2120,14 @@ public class FormPbMngr : System.Windows.Forms.Form
 			ArrayList m = new ArrayList();
     	foreach (String sVersion in sVersions) 
 			{
-				Media media = new Media(sVersion);
+				Mirilix.SDK.Media media = new Mirilix.SDK.Media(sVersion);
 				m.Add(media);
 			}
 
 			// Sorting needs Media to be comparable. Otherwise ArrayList.Sort throws, and the list
 			// stays empty.
 			m.Sort();
-    	foreach (Media media in m) 
+    	foreach (Mirilix.SDK.Media media in m) 
 			{
 				this.checkedListBoxPageSizes.Items.Add(media, media.Display);
 			}
@@ -2142,7 +2142,7 @@ public class FormPbMngr : System.Windows.Forms.Form
 			// The items are copied first. IndexOf then finds each Media in the live list to set
 			// its check box.
 			ArrayList m = new ArrayList(this.checkedListBoxPageSizes.Items);
-    	foreach (Media media in m) 
+    	foreach (Mirilix.SDK.Media media in m) 
 			{
 				if (media.FormType == pFormType)
 				{

@@ -11,7 +11,6 @@ using Microsoft.Win32;
 
 using Mirilix.Utilities;
 using Mirilix.Brewery;
-using RegSteinV;
 
 namespace Mirilix.SDK.Batch
 {
@@ -359,6 +358,7 @@ namespace Mirilix.SDK.Batch
 
 					if (retVal)
 					{
+						if ( sLayoutName.StartsWith( "*" ) ) { sLayoutName = docObject.CurrentSheetName; }
 						// Override layout settings.
 						if ( sLayoutName == "All Layouts" )
 						{

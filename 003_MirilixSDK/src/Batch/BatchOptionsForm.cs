@@ -382,6 +382,7 @@ namespace Mirilix.SDK.Batch
 			this.checkBoxTransferBlockAttributeData.Size = new System.Drawing.Size(264, 20);
 			this.checkBoxTransferBlockAttributeData.TabIndex = 4;
 			this.checkBoxTransferBlockAttributeData.Text = "Transfer Block Attribute Data";
+			this.checkBoxTransferBlockAttributeData.CheckedChanged += new System.EventHandler(this.checkBoxTransferBlockAttributeData_CheckedChanged);
 			// 
 			// checkBoxDrawingEntities
 			// 
