@@ -34,6 +34,12 @@ namespace Mirilix.Tests
             return oPub;
         }
 
+        /// <summary>A real window as the owner of the dialogs, as the host gives one.</summary>
+        private static int Hwnd
+        {
+            get { return new Form().Handle.ToInt32(); }
+        }
+
         private static void SetMachine(string pName, string pValue)
         {
             using (RegistryKey oKey = Registry.LocalMachine.CreateSubKey(REG_BLUE_PRINT))
@@ -115,7 +121,8 @@ namespace Mirilix.Tests
             string sWork = Path.Combine(Path.GetTempPath(), "bp-order-" + Guid.NewGuid().ToString("N"));
             string sServerDir = Path.Combine(sWork, "server");
             Directory.CreateDirectory(sWork);
-            string sDrawing = AcadTestDrawing.Create(sWork, "Tower");
+            string sDrawing = Path.Combine(sWork, "Tower.dwg");
+            File.WriteAllText(sDrawing, "layout \"Model\" tab=0 paper=ANSI_A_(8.50_x_11.00_Inches) size=215.9x279.4 active\n  rect 0,0 100,100\n");
             int iHttp = FreePort(), iFtp = FreePort();
             string sTarget = TestSetup.Target;
             SetMachine("OrderIdURL", "http://127.0.0.1:" + iHttp + "/OrderId");
@@ -127,7 +134,7 @@ namespace Mirilix.Tests
                 oApp.Documents.Open(sDrawing);
                 PushbuttonPub oPub = new PushbuttonPub();
                 Assert.Equal(pbResult.pbSuccess, oPub.SetNativeApp("AutoCAD16", oApp));
-                RunJob(() => oPub.Plugin.BluePrintPDF(0, 0));
+                RunJob(() => oPub.Plugin.BluePrintPDF(Hwnd, 0));
             }
             finally { oServer.Kill(); oServer.WaitForExit(); }
 
@@ -154,7 +161,7 @@ namespace Mirilix.Tests
             BluePrintForm oForm = new BluePrintForm();
             XmlTextWriter oWriter = null;
 
-            string sLog = RunJob(() => oWriter = oForm.StartOrder(0, 1));
+            string sLog = RunJob(() => oWriter = oForm.StartOrder(Hwnd, 1));
 
             Assert.Null(oWriter);
             Assert.Contains("MSG_ERR_NETWORK_FAILED:", sLog);
@@ -175,7 +182,7 @@ namespace Mirilix.Tests
             BluePrintForm oForm = new BluePrintForm();
             XmlTextWriter oWriter = null;
 
-            string sLog = RunJob(() => oWriter = oForm.StartOrder(0, 1));
+            string sLog = RunJob(() => oWriter = oForm.StartOrder(Hwnd, 1));
 
             Assert.Null(oWriter);
             Assert.Contains("MSG_ERR_CANCEL_BLUEPRINT_ORDER:", sLog);
@@ -194,10 +201,10 @@ namespace Mirilix.Tests
 
             string sLog = RunJob(() =>
             {
-                Assert.NotNull(oForm.StartOrder(0, 1));
+                Assert.NotNull(oForm.StartOrder(Hwnd, 1));
                 sDir = oForm.OrderTempDir;
                 File.WriteAllText(Path.Combine(sDir, "a.pdf"), "%PDF");
-                bCancelled = oForm.CancelOrder(0, false);
+                bCancelled = oForm.CancelOrder(Hwnd, false);
             });
 
             Assert.True(bCancelled);

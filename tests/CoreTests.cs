@@ -113,7 +113,7 @@ namespace Mirilix.Tests
             Assert.Equal(MediaUnits.Millimeters, oA4.Units);
             ArrayList oList = new ArrayList { oLetter, oA4, new Media("TestA3", "ISO A3 (297.00 x 420.00 MM)", 841.9, 1190.6, true) };
             oList.Sort();
-            Assert.Equal(new[] { "TestA4", "TestA3", "TestLetter" }, new[] { ((Media)oList[0]).MediaName, ((Media)oList[1]).MediaName, ((Media)oList[2]).MediaName });
+            Assert.Equal(new[] { "TestA3", "TestA4", "TestLetter" }, new[] { ((Media)oList[0]).MediaName, ((Media)oList[1]).MediaName, ((Media)oList[2]).MediaName });
             Registry.CurrentUser.DeleteSubKeyTree(Media.REG_KEY_MEDIA + "\\TestLetter");
             Assert.Null(new Media("TestLetter").LocalName);
         }

@@ -171,7 +171,7 @@ namespace Mirilix.Tab
 			this.MinimizeBox = false;
 			this.Name = "AcadAdvancedSettingsForm";
 			this.ShowInTaskbar = false;
-			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "Line Merge";
 			((System.ComponentModel.ISupportInitialize)(this.numericUpDownAlpha)).EndInit();
 			this.ResumeLayout(false);

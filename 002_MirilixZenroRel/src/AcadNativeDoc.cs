@@ -182,7 +182,7 @@ namespace Mirilix.ZenroRel
                     }
                     try
                     {
-                        oLayout.CanonicalMediaName = oMedia.MediaName;
+                        oLayout.CanonicalMediaName = DeviceMediaName(oLayout, oMedia.MediaName);
                     }
                     catch (Exception oEx)
                     {
@@ -625,7 +625,7 @@ namespace Mirilix.ZenroRel
             }
             foreach (Media oMedia in aMedias)
             {
-                if (oMedia.MediaName == pMediaName)
+                if (String.Compare(oMedia.MediaName, pMediaName, true) == 0)
                 {
                     return oMedia;
                 }
@@ -658,6 +658,21 @@ namespace Mirilix.ZenroRel
                 return null;
             }
             return (Media)oForm.SelectedObject;
+        }
+
+        /// <summary>
+        /// The device's spelling of a media name: the registry keeps media entry names in any case.
+        /// </summary>
+        private static string DeviceMediaName(AcadLayout pLayout, string pMediaName)
+        {
+            foreach (string strName in (string[])pLayout.GetCanonicalMediaNames())
+            {
+                if (String.Compare(strName, pMediaName, true) == 0)
+                {
+                    return strName;
+                }
+            }
+            return pMediaName;
         }
 
         private void RestoreLayout(AcadLayout pLayout, string pConfig, string pMedia, AcPlotType pPlotType, string pView)

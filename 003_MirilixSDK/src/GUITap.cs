@@ -43,7 +43,7 @@ namespace Mirilix.SDK
                 PushbuttonPub.log.Begin(CLASS_NAME + "LoadTabs()");
 
                 Assembly assembly = null;
-                string[] folders = { Path.GetDirectoryName(m_oPlugin.GetType().Assembly.Location), Path.GetDirectoryName(typeof(ATabin).Assembly.Location) };
+                string[] folders = { Path.GetDirectoryName(new Uri(m_oPlugin.GetType().Assembly.CodeBase).LocalPath), Path.GetDirectoryName(new Uri(typeof(ATabin).Assembly.CodeBase).LocalPath) };
                 foreach (string folder in folders)
                 {
                     if (File.Exists(Path.Combine(folder, TAB_ASSEMBLY)))

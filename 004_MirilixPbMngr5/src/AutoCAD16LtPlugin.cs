@@ -132,8 +132,8 @@ namespace Mirilix.PbMngr5
 				File.Delete(destFolder + BB_SET_SM_BMP);
 				File.Delete(destFolder + BB_SET_LG_BMP);
 
-				File.Delete(destFolder + BB_LT_MENU_MNS);
-				File.Delete(destFolder + BB_LT_MENU_MNU);
+				File.Delete(destFolder + BB_MENU_MNS);
+				File.Delete(destFolder + BB_MENU_MNU);
 
 				// Restore original autoDeck menu files.
 				File.Copy(destFolder + "BB_" + ACAD_MENU_MNS,	destFolder + ACAD_MENU_MNS, true);

@@ -131,10 +131,8 @@ namespace Mirilix.PbMngr5
 				File.Delete(destFolder + BB_SET_SM_BMP);
 				File.Delete(destFolder + BB_SET_LG_BMP);
 
-				// These LT-named files are never copied by AddMenus, which writes them under
-				// BB_MENU_MNS/MNU names.
-				File.Delete(destFolder + BB_LT_MENU_MNS);
-				File.Delete(destFolder + BB_LT_MENU_MNU);
+				File.Delete(destFolder + BB_MENU_MNS);
+				File.Delete(destFolder + BB_MENU_MNU);
 
 				// Restore original autoDeck menu files.
 				File.Copy(destFolder + "BB_" + ACAD_MENU_MNS,	destFolder + ACAD_MENU_MNS, true);

@@ -1154,7 +1154,7 @@ public class FormPbMngr : System.Windows.Forms.Form
 				log.Log(null, "Checking Upgrade Flag.");
 	    	// An upgrade uninstall sets Upgrade_Flag to "1" so the licence survives. The flag is
 	    	// deleted right after it is read, so the next plain uninstall releases the licence.
-	    	Microsoft.Win32.RegistryKey reg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(REG_KEY_PBPDF);
+	    	Microsoft.Win32.RegistryKey reg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(REG_KEY_PBPDF, true);
 				if (reg != null)
 				{
 	    	  // The flag must be a string value. Any other type throws, is logged, and leaves
@@ -1668,7 +1668,10 @@ public class FormPbMngr : System.Windows.Forms.Form
 
 			// Every media entry saves its own state, whether or not it was changed.
 			foreach (Mirilix.SDK.Media m in checkedListBoxPageSizes.Items)
+			{
+				m.Display = checkedListBoxPageSizes.CheckedItems.Contains(m);
 				m.Save();
+			}
 
 			if (this.textBoxPC3Folder.Text != m_sPC3Path)
 			{

@@ -295,7 +295,7 @@ namespace Mirilix.Brewery.PDFMark
 			if (m_eBlendMode != ApBlendModeEnum.NotSet)
 				oPs.Append("/Normal .setblendmode 1 .setfillconstantalpha 1 .setstrokeconstantalpha\n");
 			foreach (Annotation oAnnot in m_oAnnots)
-				oAnnot.WritePdfMark(oPs, "mx_pg" + Math.Max(0, Math.Min(oAnnot.Page, m_oPsFiles.Count - 1)));
+				oAnnot.WritePdfMark(oPs, "mx_pg" + oAnnot.Page);
 			if (m_oDocInfo.Count > 0)
 				oPs.Append("[ ").Append(String.Join(" ", m_oDocInfo.ToArray())).Append(" /DOCINFO pdfmark\n");
 			return oPs.ToString();

@@ -142,6 +142,8 @@ namespace Mirilix.SDK.Batch
 				{
 					// get the doc object from a file name
 					docObject = m_PushbuttonPub.Plugin.GetDocByName( pFileName );
+					if ( docObject == null ) { docObject = m_PushbuttonPub.Plugin.GetActiveDoc(); }
+					if ( docObject != null && docObject.FullName != pFileName ) { docObject = null; }
 				}
 			}
 			catch( Exception eErr ) 
