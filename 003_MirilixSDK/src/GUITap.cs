@@ -18,6 +18,7 @@ namespace Mirilix.SDK
         #region Private consts
         private const string CLASS_NAME     = "SDK.GUITap.";
         private const string TAB_ASSEMBLY   = "Mirilix.Tab.dll";
+        private const string HELP_VIEWER    = "xdg-open";
         #endregion
 
         #region Private Members
@@ -105,7 +106,9 @@ namespace Mirilix.SDK
                 PushbuttonPub.log.Begin(CLASS_NAME + "ShowHelp()");
 
                 Process p = new Process();
-                p.StartInfo.FileName = m_oPlugin.GetHelpFile();
+                p.StartInfo.FileName = HELP_VIEWER;
+                p.StartInfo.Arguments = "\"" + m_oPlugin.GetHelpFile() + "\"";
+                p.StartInfo.UseShellExecute = false;
                 p.Start();
             }
             catch (Exception ex)

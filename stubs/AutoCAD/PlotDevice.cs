@@ -83,11 +83,13 @@ namespace AutoCAD
             double dPageH = oPaper.Height * PT_PER_MM;
             AcadBlock oSpace = pLayout.Block;
             double dScale = PT_PER_MM, dOffX = 0, dOffY = 0;
+            string sClip = "";
             if (pLayout.PlotType == AcPlotType.acView || pLayout.ModelType)
             {
                 oSpace = pDoc.ModelSpace;
                 double[] aWin = (pLayout.PlotType == AcPlotType.acView) ? ViewWindow(pDoc.Views.Item(pLayout.ViewToPlot)) : Extents(oSpace);
                 FitWindow(aWin, dPageW, dPageH, out dScale, out dOffX, out dOffY);
+                sClip = N(aWin[0] * dScale + dOffX) + " " + N(aWin[1] * dScale + dOffY) + " " + N((aWin[2] - aWin[0]) * dScale) + " " + N((aWin[3] - aWin[1]) * dScale) + " rectclip\n";
             }
 
             StringBuilder sb = new StringBuilder();
@@ -100,8 +102,13 @@ namespace AutoCAD
             sb.Append("%%Pages: 1\n%%EndComments\n");
             sb.Append("%%BeginSetup\n<< /PageSize [" + N(dPageW) + " " + N(dPageH) + "] /HWResolution [" + Resolution + " " + Resolution + "] >> setpagedevice\n%%EndSetup\n");
             sb.Append("%%Page: 1 1\ngsave\n0 setgray 0.5 setlinewidth 1 setlinecap 1 setlinejoin\n");
+            sb.Append(sClip);
             foreach (AcadEntity oEnt in oSpace)
+            {
                 Draw(sb, oEnt, dScale, dOffX, dOffY);
+                if (oEnt.Kind == "viewport" && oSpace != pDoc.ModelSpace)
+                    DrawViewport(sb, oEnt, pDoc.ModelSpace, dScale, dOffX, dOffY);
+            }
             sb.Append("grestore\nshowpage\n%%EOF\n");
             File.WriteAllText(pFile, sb.ToString(), Encoding.ASCII);
         }
@@ -140,6 +147,19 @@ namespace AutoCAD
             pScale = Math.Min(pPageW / dW, pPageH / dH);
             pOffX = (pPageW - dW * pScale) / 2 - pWin[0] * pScale;
             pOffY = (pPageH - dH * pScale) / 2 - pWin[1] * pScale;
+        }
+
+        /// <summary>Model space scaled to fit the viewport's frame and clipped to it.</summary>
+        private static void DrawViewport(StringBuilder sb, AcadEntity pViewport, AcadBlock pModel, double s, double ox, double oy)
+        {
+            double x1 = Math.Min(pViewport.X1, pViewport.X2) * s + ox, y1 = Math.Min(pViewport.Y1, pViewport.Y2) * s + oy;
+            double dW = Math.Abs(pViewport.X2 - pViewport.X1) * s, dH = Math.Abs(pViewport.Y2 - pViewport.Y1) * s;
+            double dScale, dOffX, dOffY;
+            FitWindow(Extents(pModel), dW, dH, out dScale, out dOffX, out dOffY);
+            sb.Append("gsave " + N(x1) + " " + N(y1) + " " + N(dW) + " " + N(dH) + " rectclip\n");
+            foreach (AcadEntity oEnt in pModel)
+                Draw(sb, oEnt, dScale, dOffX + x1, dOffY + y1);
+            sb.Append("grestore\n");
         }
 
         private static void Draw(StringBuilder sb, AcadEntity pEnt, double s, double ox, double oy)

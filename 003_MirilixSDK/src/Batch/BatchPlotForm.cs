@@ -108,7 +108,7 @@ namespace Mirilix.SDK.Batch
 			// columnHeaderDrawing
 			// 
 			this.columnHeaderDrawing.Text = "Drawing";
-			this.columnHeaderDrawing.Width = 300;
+			this.columnHeaderDrawing.Width = 250;
 			// 
 			// columnHeaderLayout
 			// 

@@ -88,7 +88,7 @@ namespace Mirilix.SDK.Batch
 			// columnHeaderFile
 			// 
 			this.columnHeaderFile.Text = "File";
-			this.columnHeaderFile.Width = 320;
+			this.columnHeaderFile.Width = 280;
 			// 
 			// columnHeaderState
 			// 
@@ -178,7 +178,7 @@ namespace Mirilix.SDK.Batch
 				aItem.EnsureVisible();
 			}
 			labelStatus.Text = pCmd.ToString() + ": " + pCmd.FileName;
-			Refresh();
+			Application.DoEvents();
 		}
 
 		/// <summary>
