@@ -30,15 +30,35 @@ namespace Mirilix.Tests
         private static int RunDialog(Func<int> pShow, params Action<Form>[] pSteps)
         {
             int iStep = 0;
+            Exception oFailure = null;
             System.Windows.Forms.Timer oTimer = new System.Windows.Forms.Timer();
             oTimer.Interval = 150;
             oTimer.Tick += delegate
             {
-                if (iStep < pSteps.Length && Application.OpenForms.Count > 0)
-                    pSteps[iStep++](Application.OpenForms[Application.OpenForms.Count - 1]);
+                if (Application.OpenForms.Count == 0)
+                    return;
+                Form oTop = Application.OpenForms[Application.OpenForms.Count - 1];
+                try
+                {
+                    if (oFailure != null || iStep >= pSteps.Length)
+                        throw new InvalidOperationException("dialog left open");
+                    pSteps[iStep++](oTop);
+                }
+                catch (Exception ex)
+                {
+                    if (oFailure == null)
+                        oFailure = ex;
+                    oTop.DialogResult = DialogResult.Abort;
+                }
             };
             oTimer.Start();
-            try { return pShow(); }
+            try
+            {
+                int iResult = pShow();
+                if (oFailure != null)
+                    throw new Exception("step " + iStep + " failed", oFailure);
+                return iResult;
+            }
             finally { oTimer.Stop(); oTimer.Dispose(); }
         }
 
@@ -49,7 +69,7 @@ namespace Mirilix.Tests
 
         private static Action<Form> Click(string pName)
         {
-            return f => Ctl<Button>(f, pName).PerformClick();
+            return f => f.BeginInvoke(new MethodInvoker(Ctl<Button>(f, pName).PerformClick));
         }
 
         private static string RegValue(string pName)
