@@ -13,6 +13,8 @@ namespace Mirilix.Utilities.GUI
     /// </summary>
     public class BBMsgBox
     {
+        private const string HELP_VIEWER = "xdg-open";
+
         #region Private Members
         private ResourceManager m_oResourceManager;
         private string          m_sHelpFile;
@@ -47,12 +49,14 @@ namespace Mirilix.Utilities.GUI
         }
 
         /// <summary>
-        /// Opens the help file at the topic pHelpId.
+        /// Opens the help file in the help viewer; the topic pHelpId is logged.
         /// </summary>
         public void ShowHelp(Control pParent, int pHelpId)
         {
             m_oLog.Log("BBMsgBox.ShowHelp()", m_sHelpFile + " #" + pHelpId.ToString());
-            Process.Start(new Uri(m_sHelpFile).AbsoluteUri + "#" + pHelpId.ToString());
+            ProcessStartInfo oInfo = new ProcessStartInfo(HELP_VIEWER, "\"" + m_sHelpFile + "\"");
+            oInfo.UseShellExecute = false;
+            Process.Start(oInfo);
         }
     }
 }
