@@ -305,7 +305,7 @@ namespace Mirilix.Brewery.PDFMark
 		{
 			try
 			{
-				using (Process oViewer = Process.Start(new ProcessStartInfo("xdg-open", "\"" + pFileName + "\"") { UseShellExecute = false }))
+				using (Process oViewer = Process.Start(new ProcessStartInfo("xdg-open", "\"" + pFileName.Replace('\\', '/') + "\"") { UseShellExecute = false }))
 					return !oViewer.WaitForExit(5000) || oViewer.ExitCode == 0;
 			}
 			catch (Exception)
