@@ -2,7 +2,6 @@ namespace Mirilix.SDK
 {
     using System;
     using System.Collections;
-    using System.Diagnostics;
     using System.IO;
     using System.Reflection;
     using System.Runtime.InteropServices;
@@ -18,7 +17,6 @@ namespace Mirilix.SDK
         #region Private consts
         private const string CLASS_NAME     = "SDK.GUITap.";
         private const string TAB_ASSEMBLY   = "Mirilix.Tab.dll";
-        private const string HELP_VIEWER    = "xdg-open";
         #endregion
 
         #region Private Members
@@ -105,11 +103,7 @@ namespace Mirilix.SDK
             {
                 PushbuttonPub.log.Begin(CLASS_NAME + "ShowHelp()");
 
-                Process p = new Process();
-                p.StartInfo.FileName = HELP_VIEWER;
-                p.StartInfo.Arguments = "\"" + m_oPlugin.GetHelpFile() + "\"";
-                p.StartInfo.UseShellExecute = false;
-                p.Start();
+                PushbuttonPub.ShowHelp(null, 0);
             }
             catch (Exception ex)
             {
