@@ -29,8 +29,8 @@ namespace Mirilix.Brewery.Tools
 				oDialog.OverwritePrompt = pOverwritePrompt;
 				oDialog.FileName = Path.GetFileName(pFileName);
 				string sFolder = Path.GetDirectoryName(pFileName);
-				if (sFolder != null && sFolder.Length > 0)
-					oDialog.InitialDirectory = sFolder;
+				// A name with no folder, or only the "\" put before a never saved drawing's name, opens in the current folder.
+				oDialog.InitialDirectory = (sFolder == null || sFolder.Trim('\\', '/').Length == 0) ? Environment.CurrentDirectory : sFolder;
 				if (oDialog.ShowDialog(pOwner) != DialogResult.OK)
 					return "";
 				pFileType = pbFileTypeEnu.Pdf;

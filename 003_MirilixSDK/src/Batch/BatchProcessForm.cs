@@ -123,6 +123,7 @@ namespace Mirilix.SDK.Batch
 			// 
 			this.AutoScaleBaseSize = new System.Drawing.Size(7, 18);
 			this.CancelButton = this.buttonCancel;
+			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 			this.ClientSize = new System.Drawing.Size(552, 320);
 			this.ControlBox = false;
 			this.Controls.Add(this.buttonCancel);
@@ -130,7 +131,6 @@ namespace Mirilix.SDK.Batch
 			this.Controls.Add(this.progressBarBatch);
 			this.Controls.Add(this.listViewCommands);
 			this.Font = new System.Drawing.Font("Arial", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
-			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.Name = "BatchProcessForm";

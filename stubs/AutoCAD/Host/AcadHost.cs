@@ -26,6 +26,9 @@ namespace AutoCAD.Host
 
             Form oMainWindow = new Form();
             oMainWindow.Text = "AutoCAD stand-in";
+            oMainWindow.StartPosition = FormStartPosition.Manual;
+            oMainWindow.Bounds = Screen.PrimaryScreen.WorkingArea;
+            oMainWindow.Show();
             AcadApplication oApp = new AcadApplication();
             oApp.HWND = oMainWindow.Handle.ToInt32();
             for (int i = 0; i < args.Length - 1; i++)
