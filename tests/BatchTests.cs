@@ -137,5 +137,17 @@ namespace Mirilix.Tests
             Assert.Equal(new string[] { "Plan=ISO_A3_(420.00_x_297.00_MM)" }, oDoc.GetNativeData("Plots"));
             Assert.Equal(pbPageSetupTypeEnu.pbCustomPageSetup, oDoc.PageSetup.PageSetupType);
         }
+
+        [Fact]
+        public void ProgressDialogShowsEveryControlWhole()
+        {
+            using (BatchProcessForm oForm = new BatchProcessForm())
+            {
+                oForm.ShowStatus(new Queue());
+                foreach (System.Windows.Forms.Control oControl in oForm.Controls)
+                    Assert.True(oForm.ClientRectangle.Contains(oControl.Bounds), oControl.Name + " " + oControl.Bounds + " outside " + oForm.ClientRectangle);
+                oForm.Close();
+            }
+        }
     }
 }
