@@ -12,7 +12,7 @@ namespace AutoCAD
     public class AcadDocument
     {
         internal AcadApplication App;
-        internal string m_sFullName;           // "" while the drawing was never saved; its Path is then the current folder
+        internal string m_sFullName;           // "" while the drawing was never saved
         internal string m_sName;
         internal OrderedDictionary Variables = new OrderedDictionary(StringComparer.OrdinalIgnoreCase);
         internal AcadLayouts m_oLayouts;
@@ -34,7 +34,7 @@ namespace AutoCAD
         public AcadApplication Application { get { return App; } }
         public string Name { get { return m_sName; } }
         public string FullName { get { return m_sFullName; } }
-        public string Path { get { return (m_sFullName.Length == 0) ? Environment.CurrentDirectory : System.IO.Path.GetDirectoryName(m_sFullName); } }
+        public string Path { get { return (m_sFullName.Length == 0) ? "" : System.IO.Path.GetDirectoryName(m_sFullName); } }
         /// <summary>The window the drawing is shown in: the application's main window.</summary>
         public int HWND { get { return App.HWND; } }
         public bool Active { get { return App.ActiveDocument == this; } }
