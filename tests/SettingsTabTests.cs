@@ -2,6 +2,7 @@ namespace Mirilix.Tests
 {
     using System;
     using System.Globalization;
+    using System.Linq;
     using System.Threading;
     using System.Windows.Forms;
     using Microsoft.Win32;
@@ -86,16 +87,24 @@ namespace Mirilix.Tests
             oSet.SetString("WhatToPlot", 0);
             oSet.SetString("IncludeModel", false);
             oSet.SetString("LineMergeOn", false);
+            oSet.SetString("TransferAttributes", false);
             oSet.Update();
+            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(ACAD_KEY))
+                oKey.SetValue("BlockAttribRemindAgain", "1");
 
+            // Ticking Transfer Block Attribute Data warns; No there stops the reminder.
             int iResult = RunDialog(() => oPub.GUI.ShowAllTabs(0, 0),
                 f => Assert.True(Ctl<RadioButton>(f, "radioButtonCurrentTab").Checked),
                 f => Ctl<RadioButton>(f, "radioButtonAllLayoutTabs").Checked = true,
                 f => Ctl<CheckBox>(f, "checkBoxIncludeModel").Checked = true,
+                f => f.BeginInvoke(new MethodInvoker(() => Ctl<CheckBox>(f, "checkBoxTransferBlockAttributeData").Checked = true)),
+                f => f.BeginInvoke(new MethodInvoker(f.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "No").PerformClick)),
                 Click("buttonOK"));
             Assert.Equal((int)DialogResult.OK, iResult);
             Assert.Equal("1", RegValue("WhatToPlot"));
             Assert.Equal("1", RegValue("IncludeModel"));
+            Assert.Equal("1", RegValue("TransferAttributes"));
+            Assert.Equal("0", RegValue("BlockAttribRemindAgain"));
 
             // The Advanced dialog writes into the shared settings; Cancel of the main dialog undoes it.
             iResult = RunDialog(() => oPub.GUI.ShowAllTabs(0, 0),

@@ -680,6 +680,7 @@ namespace Mirilix.Tab
 				// it shows any change made there. On Cancel the checkbox is left as it was.
 				checkBoxLineMerge.Checked = m_oPlugin.GlobalConversionSettings.GetBool(LINE_MERGE);
 			}
+			form.Dispose();
 		}
 	}
 }
