@@ -137,6 +137,20 @@ namespace Mirilix.Tests
             oSettings.Restore();
             Assert.Equal("2", oSettings.GetString(AcadConversionSettings.WHAT_TO_PLOT));
             Assert.Equal("2", new AcadConversionSettings().GetString(AcadConversionSettings.WHAT_TO_PLOT));
+
+            // Without the machine-wide SettingsFolder the per-user values still load, with no presets.
+            using (RegistryKey oKey = Registry.LocalMachine.OpenSubKey(AcadPlugin.APP_REG_KEY, true))
+            {
+                object oFolder = oKey.GetValue("SettingsFolder");
+                oKey.DeleteValue("SettingsFolder");
+                try
+                {
+                    oSettings = new AcadConversionSettings();
+                    Assert.Equal("2", oSettings.GetString(AcadConversionSettings.WHAT_TO_PLOT));
+                    Assert.Empty((ArrayList)oSettings.Get(AcadConversionSettings.JOB_OPT_FILE_LIST));
+                }
+                finally { oKey.SetValue("SettingsFolder", oFolder); }
+            }
             Registry.CurrentUser.CreateSubKey(AcadPlugin.APP_REG_KEY).DeleteValue(AcadConversionSettings.WHAT_TO_PLOT, false);
         }
 

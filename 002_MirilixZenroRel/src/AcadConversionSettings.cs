@@ -102,16 +102,16 @@ namespace Mirilix.ZenroRel
 
 			// Get the list of job options.
 			regKey = Registry.LocalMachine.OpenSubKey(PBPDF_ACAD_SETTINGS_KEY);
-			// If the machine-wide key or its SettingsFolder value is absent, the casts and
-			// Directory.GetFiles throw, so the constructor fails even after the per-user values
-			// have loaded.
-			string dir = (string)regKey.GetValue("SettingsFolder");
-			regKey.Close();
+			// If the machine-wide key or its SettingsFolder value is absent, the list stays empty
+			// and the per-user values loaded above are kept.
+			string dir = (regKey != null) ? (string)regKey.GetValue("SettingsFolder") : null;
+			if (regKey != null)
+				regKey.Close();
 
 			// Each name is the file name without folder or extension, so a preset saved as
 			// "Graphics [600 dpi].JobOptions" is listed as "Graphics [600 dpi]", which is the form
 			// JobOptionsFile stores.
-			string[] filenames = Directory.GetFiles(dir, "*.JobOptions");
+			string[] filenames = (dir != null) ? Directory.GetFiles(dir, "*.JobOptions") : new string[0];
 			ArrayList files = new ArrayList();
 			foreach (string filename in filenames)
 			{

@@ -171,6 +171,10 @@ namespace Mirilix.ZenroRel
         [DispId(19)]
         public override void ConvertToPDF(int pHwnd, int pRegCode, XmlTextWriter pXw, string pOutputPath, bool pPromtFileName, bool pOpenInViewer, bool pDeletePsFile)
         {
+            // -1 marks "BackgroundPlot was never read", so the restore at the end is skipped
+            // if reading it throws.
+            short iBackgroundPlotOld = -1;
+            AcadDocument oDoc = null;
             try
             {
                 PushbuttonPub.log.Log("", "");
@@ -180,21 +184,18 @@ namespace Mirilix.ZenroRel
                 PushbuttonPub.log.Log(null, "------------------------------");
 
                 Hwnd = new IntPtr(pHwnd);
-                // -1 marks "BackgroundPlot was never read", so the restore at the end is skipped
-                // if reading it throws.
-                m_iBackgroundPlotOld = -1;
 
                 if (ValidateActiveDoc())
                 {
                     AcadNativeDoc oNDoc = (AcadNativeDoc)GetActiveDoc();
-                    AcadDocument oDoc = oNDoc.AcadDoc;
+                    oDoc = oNDoc.AcadDoc;
 
                     try
                     {
                         // Background plotting is switched off for the run and the previous value
-                        // is restored after saving. Failures here are ignored so a document
+                        // is restored when the run ends. Failures here are ignored so a document
                         // without the variable can still be converted.
-                        m_iBackgroundPlotOld = (short)oDoc.GetVariable("BackgroundPlot");
+                        iBackgroundPlotOld = (short)oDoc.GetVariable("BackgroundPlot");
                         short iBackgroundPlot = 0;
                         oDoc.SetVariable("BackgroundPlot", iBackgroundPlot);
                     }
@@ -331,7 +332,7 @@ namespace Mirilix.ZenroRel
                         }
                         if (iFinalResult < 0)
                         {
-                            // Returning here skips the regen and the BackgroundPlot restore below.
+                            // Returning here skips the regen below.
                             PushbuttonPub.log.Err(null, "PlotLayoutToPubDoc failed returning " + iFinalResult, null);
                             return;
                         }
@@ -405,18 +406,6 @@ namespace Mirilix.ZenroRel
 
                     //Safety refresh
                     oDoc.Regen(AcRegenType.acAllViewports);
-
-                    try
-                    {
-                        // This is skipped when the read above failed and the value is still -1.
-                        if (m_iBackgroundPlotOld != -1)
-                        {
-                            oDoc.SetVariable("BackgroundPlot", m_iBackgroundPlotOld);
-                        }
-                    }
-                    catch (Exception)
-                    {
-                    }
                 }
             }
             catch (Exception oEx)
@@ -425,6 +414,18 @@ namespace Mirilix.ZenroRel
             }
             finally
             {
+                try
+                {
+                    // This is skipped when the read above failed and the value is still -1.
+                    if (iBackgroundPlotOld != -1)
+                    {
+                        oDoc.SetVariable("BackgroundPlot", iBackgroundPlotOld);
+                    }
+                }
+                catch (Exception)
+                {
+                }
+
                 PushbuttonPub.log.Log(null, "------------------------------");
                 PushbuttonPub.log.Log(null, "-- End PDF Creation         --");
                 PushbuttonPub.log.Log(null, "------------------------------");
