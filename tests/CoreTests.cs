@@ -173,6 +173,11 @@ namespace Mirilix.Tests
             Assert.NotNull(oPub.GUI);
 
             Assert.Equal(pbResult.pbCreateNativeAppPluginFailed, new PushbuttonPub().CreateNoApp("NoSuchHost"));
+
+            // The plug-in's Initialize fails on a host object that is not AutoCAD.
+            PushbuttonPub oNotAcad = new PushbuttonPub();
+            Assert.Equal(pbResult.pbCreateNativeAppPluginFailed, oNotAcad.SetNativeApp("AutoCAD16", new object()));
+            Assert.Null(oNotAcad.Plugin);
         }
     }
 }

@@ -54,7 +54,7 @@ namespace Mirilix.SDK
             // Null means no plugin was found or creation failed.
             APlugin returnValue = null;
             Assembly assembly;
-            RegistryKey regKey;
+            RegistryKey regKey = null;
             Type iPlugin;
             bool isOk;
 
@@ -117,25 +117,31 @@ namespace Mirilix.SDK
                     if (pNoApp == false)
                     {
                         // Standard Intialize
-                        returnValue.Initialize(pNativeApp);
+                        isOk = returnValue.Initialize(pNativeApp);
                     }
                     else
                     {
                         // Initialize for normal stand-alone behaviour.
-                        returnValue.InitializeNoApp();
+                        isOk = returnValue.InitializeNoApp();
                     }
+
+                    if (!isOk)
+                        returnValue = null;
                 }
 
             }
             catch (Exception ex)
             {
-                // Exceptions are logged, not rethrown. The return value is whatever was assigned
-                // before the failure, which can be an instance whose Initialize threw.
+                // Exceptions are logged, not rethrown, and no plugin is returned.
                 PushbuttonPub.log.Err(null, null, ex);
+                returnValue = null;
             }
 
             finally
             {
+                if (regKey != null)
+                    regKey.Close();
+
                 // The log records only whether a plugin object exists.
                 isOk = (returnValue != null);
 
@@ -365,6 +371,7 @@ namespace Mirilix.SDK
         [DispId(20)]
         public void BluePrintPDF(int pHwnd, int pRegCode) 
 		{ 
+			BluePrintForm oBlueForm = null;
 			try
 			{
 				// With no active document this throws, and the catch below only logs it.
@@ -380,7 +387,7 @@ namespace Mirilix.SDK
 
                 // Wrapping the raw handle lets the host window own the modal dialog.
                 WinWrapper wrapper = new WinWrapper((IntPtr)pHwnd);
-				BluePrintForm oBlueForm = new BluePrintForm();
+				oBlueForm = new BluePrintForm();
 
 				if (oBlueForm.ShowDialog(wrapper) == DialogResult.OK)
 				{
@@ -409,11 +416,18 @@ namespace Mirilix.SDK
 						oBlueForm.CancelOrder(pHwnd, true);
 					}
 				}
+				oBlueForm.Dispose();
 			}
 			catch (Exception oEx)
 			{
                 // Every failure ends here, and nothing is reported back to the calling host.
                 PushbuttonPub.log.Err("APlugin.OnlinePrintToPDF", null, oEx);
+				// An order already started is cancelled, and the user is told.
+				if (oBlueForm != null)
+				{
+					oBlueForm.CancelOrder(pHwnd, true);
+					oBlueForm.Dispose();
+				}
 			}
 		}
 
