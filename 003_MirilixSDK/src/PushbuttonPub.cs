@@ -163,15 +163,13 @@ namespace Mirilix.SDK
                     // null.
                     this.m_oBatchCmdMan = new BatchCommandManager(this);
                 }
-                // If plugin creation returned null, this line throws. The catch only logs it, so
-                // the caller still gets pbCreateNativeAppPluginFailed and the message box is not
-                // replaced.
-                PushbuttonPub.bbMsgBox = new BBMsgBox("Mirilix.SDK.GUIResource", Assembly.GetExecutingAssembly(), this.m_oPlugin.GetHelpFile(), PushbuttonPub.APP_NAME, log);
+                PushbuttonPub.bbMsgBox = new BBMsgBox("Mirilix.SDK.GUIResource", Assembly.GetExecutingAssembly(), (this.m_oPlugin == null) ? null : this.m_oPlugin.GetHelpFile(), PushbuttonPub.APP_NAME, log);
 
             }
             catch (Exception e)
             {
                 log.Err(e);
+                oRet = pbResult.pbCreateNativeAppPluginFailed;
             }
             finally
             {
@@ -219,12 +217,12 @@ namespace Mirilix.SDK
                 {
                     this.m_oGUITap = new GUITap(this.m_oPlugin);
                 }
-                // Throws when the plugin is null, and the exception is only logged.
-                PushbuttonPub.bbMsgBox = new BBMsgBox("Mirilix.SDK.GUIResource", Assembly.GetExecutingAssembly(), this.m_oPlugin.GetHelpFile(), PushbuttonPub.APP_NAME, log);
+                PushbuttonPub.bbMsgBox = new BBMsgBox("Mirilix.SDK.GUIResource", Assembly.GetExecutingAssembly(), (this.m_oPlugin == null) ? null : this.m_oPlugin.GetHelpFile(), PushbuttonPub.APP_NAME, log);
             }
             catch (Exception e)
             {
                 log.Err(e);
+                oRet = pbResult.pbCreateNativeAppPluginFailed;
             }
             finally
             {
@@ -317,10 +315,10 @@ namespace Mirilix.SDK
         {
             try
             {
-                RegistryKey oMasterKey = Registry.LocalMachine.OpenSubKey(PBPDF_REG_KEY);	
-                // A missing key throws, and the catch returns the literal text "Exception". A
-                // missing value returns null.
-                return (String) oMasterKey.GetValue("Version");
+                using (RegistryKey oMasterKey = Registry.LocalMachine.OpenSubKey(PBPDF_REG_KEY))
+                    // A missing key throws, and the catch returns the literal text "Exception". A
+                    // missing value returns null.
+                    return (String) oMasterKey.GetValue("Version");
             }	
             catch (Exception e)
             {
