@@ -109,7 +109,7 @@ namespace Mirilix.Tests
             Assert.Equal(1, oDoc.GetPageNumber(sSized));
             Assert.Null(oDoc.GetPsFileName(2));
             Assert.Equal(0, oDoc.GetPageWidth(-1));
-            Assert.Throws<NullReferenceException>(() => oDoc.GetPageNumber(sSized + ".other"));
+            Assert.Equal(-1, oDoc.GetPageNumber(sSized + ".other"));
         }
     }
 }

@@ -269,6 +269,7 @@ namespace Mirilix.SDK
 			catch (Exception e)
 			{
 				PushbuttonPub.log.Err(e);
+				this.m_sErrorDescription = e.Message;
                 return eSaveResult;
 			}
 			finally
@@ -406,9 +407,10 @@ namespace Mirilix.SDK
         [DispId(20)]
         public int GetPageNumber(string pPsFileName)
         {
-            // Throws if the file was never added, because the lookup result is used without a null
-            // check.
-            return m_oPsDoc.GetPsFile(pPsFileName).Index;
+            PsFile oPsFile = m_oPsDoc.GetPsFile(pPsFileName);
+            if (oPsFile != null)
+                return oPsFile.Index;
+            return -1;
         }
 
         [DispId(21)]
