@@ -139,6 +139,25 @@ namespace Mirilix.Tests
         }
 
         [Fact]
+        public void PageSetupOfEveryLayoutIsRestoredAfterAnAllLayoutsPlot()
+        {
+            BatchCommandManager oBatch = Load();
+            ANativeDoc oDoc = m_oPub.Plugin.GetActiveDoc();
+            string[] aPlots = { "Plan=ISO_A3_(420.00_x_297.00_MM)", "Details=ISO_A4_(210.00_x_297.00_MM)" };
+            oDoc.SetNativeData("Plots", aPlots);
+            oDoc.SelectedPageSetup = pbPageSetupTypeEnu.pbCustomPageSetup;
+            BatchCommand[] aCmds = {
+                oBatch.PlotDoc(1, oDoc.FullName, "All Layouts", "Custom", new string[] { "Plan=ISO_A4_(210.00_x_297.00_MM)" }),
+                oBatch.SaveAsPDF(1, Pdf("All")) };
+
+            oBatch.ProcessCommands(-1, false);
+
+            AssertStates(aCmds, BatchCommandState.CMD_FINISH, BatchCommandState.CMD_FINISH);
+            Assert.Equal(B_L + " " + A4 + " " + A4, Pages(Pdf("All")));
+            Assert.Equal(aPlots, oDoc.GetNativeData("Plots"));
+        }
+
+        [Fact]
         public void ProgressDialogShowsEveryControlWhole()
         {
             using (BatchProcessForm oForm = new BatchProcessForm())

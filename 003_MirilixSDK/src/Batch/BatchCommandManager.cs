@@ -1026,16 +1026,19 @@ namespace Mirilix.SDK.Batch
 			{
 				#region Save Settings.
 				// Go to sheet.
-				Restore_drawingCustomSettings		= null;
-				Restore_drawingPageSetupType		= pbPageSetupTypeEnu.pbNativePageSetup;
-				Restore_aNativeDoc					= adoc;
-				Restore_aNativeDoc.CurrentSheetName	= pSheetName;
+				adoc.CurrentSheetName				= pSheetName;
 
-				// Save the Native Settings.
-				Restore_drawingPageSetupType		= Restore_aNativeDoc.PageSetup.PageSetupType;
-				if ( Restore_drawingPageSetupType	== pbPageSetupTypeEnu.pbCustomPageSetup )
+				// Save the Native Settings, unless a switch of this document is still to be restored.
+				if ( Restore_aNativeDoc != adoc )
 				{
-					Restore_drawingCustomSettings	= Restore_aNativeDoc.GetNativeData( "Plots" );
+					Restore_drawingCustomSettings		= null;
+					Restore_drawingPageSetupType		= pbPageSetupTypeEnu.pbNativePageSetup;
+					Restore_aNativeDoc					= adoc;
+					Restore_drawingPageSetupType		= Restore_aNativeDoc.PageSetup.PageSetupType;
+					if ( Restore_drawingPageSetupType	== pbPageSetupTypeEnu.pbCustomPageSetup )
+					{
+						Restore_drawingCustomSettings	= Restore_aNativeDoc.GetNativeData( "Plots" );
+					}
 				}
 				#endregion
 
@@ -1117,6 +1120,7 @@ namespace Mirilix.SDK.Batch
 				}
 				Restore_aNativeDoc.PageSetup.Initialize( Restore_aNativeDoc, Restore_drawingPageSetupType );
 				Restore_aNativeDoc.PageSetup.Update( Restore_aNativeDoc );
+				Restore_aNativeDoc = null;
 			}
 			catch( Exception eErr ) 
 			{ 
