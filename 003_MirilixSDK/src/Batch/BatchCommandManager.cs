@@ -302,7 +302,7 @@ namespace Mirilix.SDK.Batch
 
 					// close it if it wasn't open already
 
-					if ( !bRetVal ) { docObject.CloseDoc( true ); }
+					if ( !bRetVal ) { docObject.CloseDoc( m_Command.BFlag ); }
 
 					return bRetVal2;
 				}
@@ -615,6 +615,7 @@ namespace Mirilix.SDK.Batch
 					// This doesn't appear to cause any issues when running from VirtualBatch.  This provides
 					// a clean restart from within a plug-in.
 					batchPlotForm.Close(); 
+					batchPlotForm.Dispose();
 					batchPlotForm = null;
 				}
 			}
@@ -1182,7 +1183,7 @@ namespace Mirilix.SDK.Batch
 					// The topic path is built from the index. For example, index 3 gives
 					// "html\hs3.htm".
 					string sURL		= "html\\hs" + pIndex + ".htm";
-					Help.ShowHelp( new Form(), m_sHelpFilePath, HelpNavigator.Topic, sURL ); 
+					Help.ShowHelp( null, m_sHelpFilePath, HelpNavigator.Topic, sURL ); 
 				}
 			}
 			catch( Exception eErr ) { PushbuttonPub.log.Err( null, null, eErr ); }
