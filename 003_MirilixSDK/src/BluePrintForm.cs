@@ -511,12 +511,13 @@ namespace Mirilix.SDK
         private void GetOrderIDProcess(object status)
         {
             IProgressCallback sc = (IProgressCallback)status;
+            XmlTextReader xtr = null;
             try
             {
                 sc.Begin(0, 100);
                 sc.SetText("Connecting to server.  Please wait.");
 
-                XmlTextReader xtr = new XmlTextReader(m_sOrderIdURL);
+                xtr = new XmlTextReader(m_sOrderIdURL);
                 // A response containing a DTD throws here and ends with result -2.
                 xtr.DtdProcessing = DtdProcessing.Prohibit;
                 sc.StepTo(10);
@@ -543,6 +544,11 @@ namespace Mirilix.SDK
                 PushbuttonPub.log.Err("GUI.BluePrintForm.GetOrderIDPRocess", null, ex);
                 sc.Result = -2; // Exception
                 sc.End();
+            }
+            finally
+            {
+                if (xtr != null)
+                    xtr.Close();
             }
         }
 
@@ -596,20 +602,22 @@ namespace Mirilix.SDK
         private bool MakeZip(string pDir, string pZipFile)
         {
             string[] filenames;
+            ZipOutputStream s = null;
+            FileStream fsInput = null;
             try
             {
                 // The list is taken before the zip file is created, so the zip never includes
                 // itself.
                 filenames = Directory.GetFiles(pDir);
                 Crc32 crc = new Crc32();
-                ZipOutputStream s = new ZipOutputStream(File.Create(pZipFile));
+                s = new ZipOutputStream(File.Create(pZipFile));
 
                 s.SetLevel(9); // 0 - store only to 9 - means best compression
 
                 foreach (string file in filenames)
                 {
 
-                    FileStream fsInput = File.OpenRead(file);
+                    fsInput = File.OpenRead(file);
                     byte[] buffer = new byte[fsInput.Length];
                     fsInput.Read(buffer, 0, buffer.Length);
 
@@ -636,6 +644,13 @@ namespace Mirilix.SDK
             {
                 PushbuttonPub.log.Err("GUI.BluePrintForm.MakeZip", pZipFile, pe);
                 return false;
+            }
+            finally
+            {
+                if (fsInput != null)
+                    fsInput.Close();
+                if (s != null)
+                    s.Close();
             }
 
             return true;
