@@ -29,12 +29,13 @@ namespace Mirilix.SDK
 		}
 		public Media(String pMediaName)
 		{
+			RegistryKey oMediaNameKey = null;
 			try
 			{
 				// Reads the media entry written by Save. If the key is missing, or a value is
 				// missing or unparsable, the catch below leaves every field at its default (null
 				// strings, zero size, Display false).
-				RegistryKey oMediaNameKey = Registry.CurrentUser.OpenSubKey(Media.REG_KEY_MEDIA + "\\" + pMediaName);
+				oMediaNameKey = Registry.CurrentUser.OpenSubKey(Media.REG_KEY_MEDIA + "\\" + pMediaName);
 				if (oMediaNameKey != null)
 				{
 					String sLocalName = (String) oMediaNameKey.GetValue("LocalName");
@@ -52,6 +53,11 @@ namespace Mirilix.SDK
 			catch (Exception e)
 			{
 				//No Media, or key corrupted missing value...
+			}
+			finally
+			{
+				if (oMediaNameKey != null)
+					oMediaNameKey.Close();
 			}
 		}
 
@@ -120,11 +126,12 @@ namespace Mirilix.SDK
 		}
 		public void Save()
 		{
+			RegistryKey oMediaNameKey = null;
 			try
 			{
 				// CreateSubKey opens the key or creates it, so Save overwrites an existing entry
 				// with the same media name.
-				RegistryKey oMediaNameKey = Registry.CurrentUser.CreateSubKey(Media.REG_KEY_MEDIA + "\\" + m_sMediaName);
+				oMediaNameKey = Registry.CurrentUser.CreateSubKey(Media.REG_KEY_MEDIA + "\\" + m_sMediaName);
 				if (oMediaNameKey != null)
 				{
 					//Save values
@@ -141,6 +148,11 @@ namespace Mirilix.SDK
 			{
 				//No Media, or key corrupted missing value...
 			}	
+			finally
+			{
+				if (oMediaNameKey != null)
+					oMediaNameKey.Close();
+			}
 		}
 
 		//Properties
