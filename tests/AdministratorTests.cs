@@ -152,6 +152,33 @@ namespace Mirilix.Tests
         }
 
         [Fact]
+        public void SaveKeepsThePageSizesTickedAndUntickedOneByOne()
+        {
+            new Mirilix.SDK.Media("AdmTestA3", "ISO A3 (297.00 x 420.00 MM)", 841.9, 1190.6, true).Save();
+            new Mirilix.SDK.Media("AdmTestAnsiB", "ANSI B (11.00 x 17.00 Inches)", 792, 1224, false).Save();
+            try
+            {
+                using (FormPbMngr oForm = NewForm())
+                {
+                    CheckedListBox oSizes = Get<CheckedListBox>(oForm, "checkedListBoxPageSizes");
+                    foreach (Mirilix.SDK.Media oMedia in oSizes.Items.Cast<Mirilix.SDK.Media>().ToArray())
+                    {
+                        if (oMedia.MediaName.StartsWith("AdmTest", StringComparison.OrdinalIgnoreCase))
+                            oSizes.SetItemChecked(oSizes.Items.IndexOf(oMedia), !oMedia.Display);
+                    }
+                    oForm.SaveAndExit();
+                }
+                Assert.False(new Mirilix.SDK.Media("AdmTestA3").Display);
+                Assert.True(new Mirilix.SDK.Media("AdmTestAnsiB").Display);
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(Mirilix.SDK.Media.REG_KEY_MEDIA + @"\AdmTestA3", false);
+                Registry.CurrentUser.DeleteSubKeyTree(Mirilix.SDK.Media.REG_KEY_MEDIA + @"\AdmTestAnsiB", false);
+            }
+        }
+
+        [Fact]
         public void InstallAndUninstallSwitchesAddAndRemoveTheMenusOfEveryPlugin()
         {
             string sLt8 = HostPath("AutoCAD LT 2002", "Support");
