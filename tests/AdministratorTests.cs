@@ -179,6 +179,16 @@ namespace Mirilix.Tests
         }
 
         [Fact]
+        public void MediaSortsEntriesThatFailedToLoad()
+        {
+            System.Collections.ArrayList oList = new System.Collections.ArrayList {
+                new Media("AdmTestLetter", "Letter (8.50 x 11.00 Inches)", 612, 792, true),
+                new Media("AdmTestNoSuchEntry"), new Media("AdmTestNoSuchEntry2"), new Media("AdmTestEmpty", "", 0, 0, true) };
+            oList.Sort();
+            Assert.Equal("AdmTestLetter", ((Media)oList[3]).MediaName);
+        }
+
+        [Fact]
         public void InstallAndUninstallSwitchesAddAndRemoveTheMenusOfEveryPlugin()
         {
             string sLt8 = HostPath("AutoCAD LT 2002", "Support");

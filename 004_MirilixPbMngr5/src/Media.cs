@@ -43,25 +43,27 @@ namespace Mirilix.PbMngr5
 		/// <param name="pMediaName">The media name.</param>
 		public Media( string pMediaName )
 		{
-			// Any failure while reading leaves every field unset, so LocalName, FormName and
-			// MediaName may be null and a missing Width or Height stays 0.
+			// Any failure while reading is logged and leaves every field unset, so LocalName,
+			// FormName and MediaName may be null and a missing Width or Height stays 0.
 			try
 			{
-				RegistryKey _Reg = Registry.CurrentUser.OpenSubKey( REG_KEY_MEDIA + @"\" + pMediaName );
-				if ( _Reg != null )
+				using ( RegistryKey _Reg = Registry.CurrentUser.OpenSubKey( REG_KEY_MEDIA + @"\" + pMediaName ) )
 				{
-					string _LocalName = (string) _Reg.GetValue( "LocalName" );
-					double _Width = double.Parse( (string) _Reg.GetValue( "Width" ) );
-					double _Height = double.Parse( (string) _Reg.GetValue( "Height" ) );
-					// An entry with no Display value is shown by default; any string other than
-					// "1" hides it.
-					bool _bDisplay = ((string) _Reg.GetValue( "Display", "1" )) == "1" ? true : false;
-					init( pMediaName, _LocalName, _Width, _Height, _bDisplay );
-					_Reg.Close();
+					if ( _Reg != null )
+					{
+						string _LocalName = (string) _Reg.GetValue( "LocalName" );
+						double _Width = double.Parse( (string) _Reg.GetValue( "Width" ) );
+						double _Height = double.Parse( (string) _Reg.GetValue( "Height" ) );
+						// An entry with no Display value is shown by default; any string other than
+						// "1" hides it.
+						bool _bDisplay = ((string) _Reg.GetValue( "Display", "1" )) == "1" ? true : false;
+						init( pMediaName, _LocalName, _Width, _Height, _bDisplay );
+					}
 				}
 			}
-			catch ( Exception )
+			catch ( Exception e )
 			{
+				FormPbMngr.log.Err( "Media.Media", pMediaName, e );
 			}
 		}   // Constructor
 
@@ -116,7 +118,7 @@ namespace Mirilix.PbMngr5
 		public int CompareTo( object o )
 		{
 			// Order is by form name, then width, then height, then media name; null sorts before
-			// any media.
+			// any media, and a null name before any name.
 			if ( o == null )
 				return 1;
 
@@ -125,9 +127,7 @@ namespace Mirilix.PbMngr5
 
 			Media _That = (Media) o;
 
-			// A null FormName on this entry throws here, which the registry constructor can
-			// produce.
-			int _result = this.FormName.CompareTo( _That.FormName );
+			int _result = string.Compare( this.FormName, _That.FormName );
 			if ( _result != 0 )
 				return _result;
 
@@ -136,7 +136,7 @@ namespace Mirilix.PbMngr5
 			if ( this.Height < _That.Height ) return -1;
 			if ( this.Height > _That.Height ) return 1;
 
-			return this.MediaName.CompareTo( _That.MediaName );
+			return string.Compare( this.MediaName, _That.MediaName );
 		}   // CompareTo
 
 
