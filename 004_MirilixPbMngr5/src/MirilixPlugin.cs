@@ -139,13 +139,11 @@ namespace Mirilix.PbMngr5
 			try
 			{
 				FormPbMngr.log.Begin("MirilixPlugin.FileAppend");
-				StreamWriter streamWriter = File.AppendText(File1);
-				StreamReader stremReader = new StreamReader(File.OpenRead(File2));
-				streamWriter.Write(stremReader.ReadToEnd());
-				// Streams are closed only on success; an exception after opening leaves them to
-				// finalization.
-				streamWriter.Close();
-				stremReader.Close();
+				using (StreamWriter streamWriter = File.AppendText(File1))
+				using (StreamReader stremReader = new StreamReader(File.OpenRead(File2)))
+				{
+					streamWriter.Write(stremReader.ReadToEnd());
+				}
 				return true;
 			}
 			catch (Exception e)
