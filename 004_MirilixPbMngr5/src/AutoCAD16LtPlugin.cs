@@ -139,11 +139,20 @@ namespace Mirilix.PbMngr5
 				File.Copy(destFolder + "BB_" + ACAD_MENU_MNS,	destFolder + ACAD_MENU_MNS, true);
 				File.Copy(destFolder + "BB_" + ACAD_MENU_MNU,	destFolder + ACAD_MENU_MNU, true);
 
-				// Compiled menu backups are optional; failures here are swallowed.
+				// Compiled menu backups are optional; failures here are swallowed, and a backup
+				// that was not restored is kept.
 				try
 				{
 					File.Copy(destFolder + "BB_" + ACAD_MENU_MNR,	destFolder + ACAD_MENU_MNR, true);
+					File.Delete(destFolder + "BB_" + ACAD_MENU_MNR);
+				}
+				catch (Exception)
+				{
+				}
+				try
+				{
 					File.Copy(destFolder + "BB_" + ACAD_MENU_MNC,	destFolder + ACAD_MENU_MNC, true);
+					File.Delete(destFolder + "BB_" + ACAD_MENU_MNC);
 				}
 				catch (Exception)
 				{
@@ -151,8 +160,6 @@ namespace Mirilix.PbMngr5
 
 				File.Delete(destFolder + "BB_" + ACAD_MENU_MNS);
 				File.Delete(destFolder + "BB_" + ACAD_MENU_MNU);
-				File.Delete(destFolder + "BB_" + ACAD_MENU_MNR);
-				File.Delete(destFolder + "BB_" + ACAD_MENU_MNC);
 			}
 			catch (Exception e)
 			{

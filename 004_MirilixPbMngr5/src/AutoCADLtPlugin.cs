@@ -139,11 +139,19 @@ namespace Mirilix.PbMngr5
 				File.Copy(destFolder + "BB_" + ACAD_MENU_MNU,	destFolder + ACAD_MENU_MNU, true);
 
 				// Compiled backups may be absent; their restore failures are ignored so removal
-				// continues.
+				// continues, and a backup that was not restored is kept.
 				try
 				{
 					File.Copy(destFolder + "BB_" + ACAD_MENU_MNR,	destFolder + ACAD_MENU_MNR, true);
+					File.Delete(destFolder + "BB_" + ACAD_MENU_MNR);
+				}
+				catch (Exception)
+				{
+				}
+				try
+				{
 					File.Copy(destFolder + "BB_" + ACAD_MENU_MNC,	destFolder + ACAD_MENU_MNC, true);
+					File.Delete(destFolder + "BB_" + ACAD_MENU_MNC);
 				}
 				catch (Exception)
 				{
@@ -151,8 +159,6 @@ namespace Mirilix.PbMngr5
 
 				File.Delete(destFolder + "BB_" + ACAD_MENU_MNS);
 				File.Delete(destFolder + "BB_" + ACAD_MENU_MNU);
-				File.Delete(destFolder + "BB_" + ACAD_MENU_MNR);
-				File.Delete(destFolder + "BB_" + ACAD_MENU_MNC);
 			}
 			catch (Exception e)
 			{
