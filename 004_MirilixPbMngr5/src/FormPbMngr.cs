@@ -1429,12 +1429,13 @@ public class FormPbMngr : System.Windows.Forms.Form
 	public bool LoadPlugins(string pRegPath, Type pPluginType, bool bUserBased)
 	{
 		bool	bSuccess	= false;
+		Microsoft.Win32.RegistryKey reg = null;
 
 		try
 		{
 			log.Begin("FormPbMngr.LoadPlugins");
 
-    	Microsoft.Win32.RegistryKey reg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(pRegPath);
+    	reg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(pRegPath);
     	// If pRegPath does not exist, reg is null. The exception is caught and logged, and false
     	// is returned with no plugin added.
     	string[] sVersions = reg.GetSubKeyNames();
@@ -1466,6 +1467,8 @@ public class FormPbMngr : System.Windows.Forms.Form
 		}
 		finally
 		{
+			if (reg != null)
+				reg.Close();
 			log.End(bSuccess.ToString());
 		}
 
@@ -1848,12 +1851,13 @@ public class FormPbMngr : System.Windows.Forms.Form
 
 	private void menuItemHelpSolidWorks_Click(object sender, System.EventArgs e)
 	{
+		Microsoft.Win32.RegistryKey reg = null;
 		try 
 		{
 			log.Begin("FormPbMngr.ProcessInstallUser");
 
 		
-			Microsoft.Win32.RegistryKey reg = 
+			reg = 
 				Microsoft.Win32.Registry.LocalMachine.OpenSubKey(SOLIDWORKS_PBPDF_REG_KEY);
 			if (reg != null)
 			{
@@ -1874,6 +1878,8 @@ public class FormPbMngr : System.Windows.Forms.Form
 		}
 		finally
 		{
+			if (reg != null)
+				reg.Close();
 			log.End(null);
 		}
 	}
