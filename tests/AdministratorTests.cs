@@ -156,6 +156,9 @@ namespace Mirilix.Tests
         {
             new Mirilix.SDK.Media("AdmTestA3", "ISO A3 (297.00 x 420.00 MM)", 841.9, 1190.6, true).Save();
             new Mirilix.SDK.Media("AdmTestAnsiB", "ANSI B (11.00 x 17.00 Inches)", 792, 1224, false).Save();
+            // An entry that fails to load (no Width) is listed too and does not stop the sort.
+            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(Mirilix.SDK.Media.REG_KEY_MEDIA + @"\AdmTestBroken"))
+                oKey.SetValue("LocalName", "Broken");
             try
             {
                 using (FormPbMngr oForm = NewForm())
@@ -163,7 +166,7 @@ namespace Mirilix.Tests
                     CheckedListBox oSizes = Get<CheckedListBox>(oForm, "checkedListBoxPageSizes");
                     foreach (Mirilix.SDK.Media oMedia in oSizes.Items.Cast<Mirilix.SDK.Media>().ToArray())
                     {
-                        if (oMedia.MediaName.StartsWith("AdmTest", StringComparison.OrdinalIgnoreCase))
+                        if (oMedia.MediaName != null && oMedia.MediaName.StartsWith("AdmTest", StringComparison.OrdinalIgnoreCase))
                             oSizes.SetItemChecked(oSizes.Items.IndexOf(oMedia), !oMedia.Display);
                     }
                     oForm.SaveAndExit();
@@ -175,6 +178,7 @@ namespace Mirilix.Tests
             {
                 Registry.CurrentUser.DeleteSubKeyTree(Mirilix.SDK.Media.REG_KEY_MEDIA + @"\AdmTestA3", false);
                 Registry.CurrentUser.DeleteSubKeyTree(Mirilix.SDK.Media.REG_KEY_MEDIA + @"\AdmTestAnsiB", false);
+                Registry.CurrentUser.DeleteSubKeyTree(Mirilix.SDK.Media.REG_KEY_MEDIA + @"\AdmTestBroken", false);
             }
         }
 

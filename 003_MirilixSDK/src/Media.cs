@@ -108,21 +108,21 @@ namespace Mirilix.SDK
 			}
 		}
 		/// <summary>
-		/// Orders by FormName, then Width, then Height, and finally MediaName. A null FormName on
-		/// this instance throws a NullReferenceException.
+		/// Orders by FormName, then Width, then Height, and finally MediaName. A null name sorts
+		/// before any name.
 		/// </summary>
 		public int CompareTo(Object o)
 		{
 			if (o == null) return 1;
 			if (o.GetType() != this.GetType()) throw new ArgumentException();
 			Media m = (Media)o;
-			int ret = FormName.CompareTo(m.FormName);
+			int ret = String.Compare(FormName, m.FormName);
 			if (ret != 0) return ret;
 			if (Width < m.Width) return -1;
 			if (Width > m.Width) return 1;
 			if (Height < m.Height) return -1;
 			if (Height > m.Height) return 1;
-			return MediaName.CompareTo(m.MediaName);
+			return String.Compare(MediaName, m.MediaName);
 		}
 		public void Save()
 		{
