@@ -416,7 +416,6 @@ namespace Mirilix.SDK
 						oBlueForm.CancelOrder(pHwnd, true);
 					}
 				}
-				oBlueForm.Dispose();
 			}
 			catch (Exception oEx)
 			{
@@ -424,10 +423,12 @@ namespace Mirilix.SDK
                 PushbuttonPub.log.Err("APlugin.OnlinePrintToPDF", null, oEx);
 				// An order already started is cancelled, and the user is told.
 				if (oBlueForm != null)
-				{
 					oBlueForm.CancelOrder(pHwnd, true);
+			}
+			finally
+			{
+				if (oBlueForm != null)
 					oBlueForm.Dispose();
-				}
 			}
 		}
 

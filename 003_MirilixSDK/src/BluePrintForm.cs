@@ -526,7 +526,6 @@ namespace Mirilix.SDK
                 // The first two characters of its text are dropped. A text shorter than two
                 // characters throws and also gives -2.
                 m_sOrderId = xtr.ReadElementString("string").Substring(2);
-                xtr.Close();
                 sc.StepTo(97);
                 sc.SetText("Closing.");
                 sc.Result = 0;
@@ -638,7 +637,6 @@ namespace Mirilix.SDK
                     s.Write(buffer, 0, buffer.Length);
                 }
                 s.Finish();
-                s.Close();
             }
             catch (Exception pe)
             {

@@ -47,7 +47,6 @@ namespace Mirilix.SDK
 					// shown.
 					bool bDisplay = ((String) oMediaNameKey.GetValue("Display", "1") == "1") ? true : false;
 					init(pMediaName, sLocalName, dWidth, dHeight, bDisplay);
-					oMediaNameKey.Close();
 				}
 			}
 			catch (Exception e)
@@ -140,8 +139,6 @@ namespace Mirilix.SDK
 					oMediaNameKey.SetValue("Width", m_dWidth.ToString(PushbuttonPub.NFI));
 					oMediaNameKey.SetValue("Height", m_dHeight.ToString(PushbuttonPub.NFI));
 					oMediaNameKey.SetValue("Display", m_bDisplay ? "1" : "0");
-					
-					oMediaNameKey.Close();
 				}
 			}
 			catch (Exception e)
