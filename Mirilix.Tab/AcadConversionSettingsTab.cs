@@ -496,7 +496,7 @@ namespace Mirilix.Tab
 			this.buttonLineMergeAdvanced.Size = new System.Drawing.Size(82, 28);
 			this.buttonLineMergeAdvanced.TabIndex = 12;
 			this.buttonLineMergeAdvanced.Text = "Advanced";
-			this.buttonLineMergeAdvanced.Click += new System.EventHandler(this.button1_Click);
+			this.buttonLineMergeAdvanced.Click += new System.EventHandler(this.buttonLineMergeAdvanced_Click);
 			// 
 			// checkBoxLineMerge
 			// 
@@ -668,7 +668,7 @@ namespace Mirilix.Tab
 			checkBoxIncludeModel.Enabled = radioButtonAllLayoutTabs.Checked;
 		}
 
-		private void button1_Click(object sender, EventArgs e)
+		private void buttonLineMergeAdvanced_Click(object sender, EventArgs e)
 		{
 			// Writes the on-screen checkbox state first, so the dialog opens with the current
 			// choice rather than the last saved one.
