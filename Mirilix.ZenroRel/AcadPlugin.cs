@@ -469,9 +469,9 @@ namespace Mirilix.ZenroRel
                         // CloseDoc can remove entries from m_oNativeDocs through ReleaseDoc, so
                         // iteration runs over a copy.
                         ArrayList aNativeDocs = new ArrayList(m_oNativeDocs);
-                        foreach (AcadNativeDoc tampNativeDoc in aNativeDocs)
+                        foreach (AcadNativeDoc oNativeDoc in aNativeDocs)
                         {
-                            tampNativeDoc.CloseDoc(false);
+                            oNativeDoc.CloseDoc(false);
                         }
                     }
                     catch(Exception oEx)
@@ -752,9 +752,9 @@ namespace Mirilix.ZenroRel
             }
             else if (iWhat == 2)
             {
-                foreach (AcadView tmpView in pAcadDoc.Views)
+                foreach (AcadView oView in pAcadDoc.Views)
                 {
-                    aSheetList.Add(tmpView.Name);
+                    aSheetList.Add(oView.Name);
                 }
             }
             return aSheetList;
@@ -794,22 +794,22 @@ namespace Mirilix.ZenroRel
             if (cache_Version == -1)
             {
 
-                String strTmp = m_oAcadApp.Version;
+                String strVersion = m_oAcadApp.Version;
 
                 StringBuilder oVersionBuilder = new StringBuilder();
                 PushbuttonPub.log.Log(CLASS_NAME + "GetAutocadVersion()",
-                    "AutoCAD Version Number : " + strTmp);
+                    "AutoCAD Version Number : " + strVersion);
                 bool bDecimal = true;
                 // Digits are kept and only the first punctuation becomes the culture's decimal
                 // separator; other characters are dropped. Example: "16.2s (LMS Tech)" becomes
                 // "16.2" with a '.' separator.
-                foreach (char iChar in strTmp)
+                foreach (char ch in strVersion)
                 {
-                    if (Char.IsDigit(iChar))
+                    if (Char.IsDigit(ch))
                     {
-                        oVersionBuilder.Append(iChar);
+                        oVersionBuilder.Append(ch);
                     }
-                    else if (Char.IsPunctuation(iChar))
+                    else if (Char.IsPunctuation(ch))
                     {
                         if (bDecimal)
                         {
@@ -1208,18 +1208,18 @@ namespace Mirilix.ZenroRel
 
         public string GetMirilixPrinter(int Resolution)
         {
-            double iAcVer = GetAutocadVersion();
+            double dAcVer = GetAutocadVersion();
             // Version 15 maps to PS6, versions above 15 and below 16 to PS7, and 16.x to PS8. Any
             // other version gets an empty name.
-            if (iAcVer == 15)
+            if (dAcVer == 15)
             {
                 return (Resolution != 1200) ? "Mirilix PS6 MidRes.pc3" : "Mirilix PS6 HighRes.pc3";
             }
-            else if (iAcVer > 15 && iAcVer < 16)
+            else if (dAcVer > 15 && dAcVer < 16)
             {
                 return (Resolution != 1200) ? "Mirilix PS7 MidRes.pc3" : "Mirilix PS7 HighRes.pc3";
             }
-            else if (iAcVer >= 16 && iAcVer < 17)
+            else if (dAcVer >= 16 && dAcVer < 17)
             {
                 return (Resolution != 1200) ? "Mirilix PS8 MidRes.pc3" : "Mirilix PS8 HighRes.pc3";
             }
