@@ -999,16 +999,16 @@ namespace Mirilix.ZenroRel
         {
             try
             {
-                string strBbFile1 = GetPC3Folder(true) + @"\Mirilix.pmp";
-                string strBbFile2 = GetPC3Folder(false) + @"\Mirilix.pmp";
-                string strBbFile3 = "";
+                string strPmpFile1 = GetPC3Folder(true) + @"\Mirilix.pmp";
+                string strPmpFile2 = GetPC3Folder(false) + @"\Mirilix.pmp";
+                string strPmpFile3 = "";
                 long iTicks1 = 0;
                 long iTicks2 = 0;
                 long iTicks3 = 0;
 
                 try
                 {
-                    strBbFile3 = m_oAcadApp.Preferences.Files.PrinterDescPath + @"\Mirilix.pmp";
+                    strPmpFile3 = m_oAcadApp.Preferences.Files.PrinterDescPath + @"\Mirilix.pmp";
                 }
                 catch (Exception oEx)
                 {
@@ -1016,19 +1016,19 @@ namespace Mirilix.ZenroRel
                 }
 
                 long iRet = 0;
-                if (File.Exists(strBbFile1))
+                if (File.Exists(strPmpFile1))
                 {
-                    iTicks1 = File.GetLastWriteTime(strBbFile1).Ticks;
+                    iTicks1 = File.GetLastWriteTime(strPmpFile1).Ticks;
                 }
 
-                if (File.Exists(strBbFile2))
+                if (File.Exists(strPmpFile2))
                 {
-                    iTicks2 = File.GetLastWriteTime(strBbFile2).Ticks;
+                    iTicks2 = File.GetLastWriteTime(strPmpFile2).Ticks;
                 }
 
-                if (File.Exists(strBbFile3))
+                if (File.Exists(strPmpFile3))
                 {
-                    iTicks3 = File.GetLastWriteTime(strBbFile3).Ticks;
+                    iTicks3 = File.GetLastWriteTime(strPmpFile3).Ticks;
                 }
 
                 // Returns the newest write time among the up to three .pmp copies, 0 if none
