@@ -258,7 +258,7 @@ namespace Mirilix.ZenroRel
                     // folder, so the user is always asked in that case.
                     if (pPromtFileName || Path.GetDirectoryName(strFileName).Length == 0)
                     {
-                        strPdfFile = oDest.ShowSaveAs((int)oDoc.HWND, strPdfFile, "AutoCAD");
+                        strPdfFile = oDest.ShowSaveAs(oDoc.HWND, strPdfFile, "AutoCAD");
                     }
                     else
                     {
@@ -375,7 +375,7 @@ namespace Mirilix.ZenroRel
                         oDest.SetPageTransparentcy(strTransOption, dbTransAlpha);
                     }
 
-                    pbSaveAsResultEnu iResult = oDest.SaveAs((int)oDoc.HWND, strPdfFile, pbColorDepthEnu.c24BitColor, 72, pOpenInViewer, pDeletePsFile, false);
+                    pbSaveAsResultEnu iResult = oDest.SaveAs(oDoc.HWND, strPdfFile, pbColorDepthEnu.c24BitColor, 72, pOpenInViewer, pDeletePsFile, false);
 
                     // A user cancel gets no message and no LastPDFFolder update.
                     if (iResult != pbSaveAsResultEnu.UserCancel)
@@ -542,8 +542,7 @@ namespace Mirilix.ZenroRel
         {
             string strHelpFile = "";
 
-            string strRegKey = APP_REG_KEY;
-            RegistryKey oKey = Registry.LocalMachine.OpenSubKey(strRegKey);
+            RegistryKey oKey = Registry.LocalMachine.OpenSubKey(APP_REG_KEY);
             if (oKey != null)
             {
                 strHelpFile = (string)oKey.GetValue("HelpFile");
@@ -922,8 +921,7 @@ namespace Mirilix.ZenroRel
         public string GetAppFolder()
         {
             string RegValue = "";
-            string strRegKey = APP_REG_KEY;
-            RegistryKey oKey = Registry.LocalMachine.OpenSubKey(strRegKey);
+            RegistryKey oKey = Registry.LocalMachine.OpenSubKey(APP_REG_KEY);
             if (oKey != null)
             {
                 RegValue = (string)oKey.GetValue("InstallFolder");
@@ -936,8 +934,7 @@ namespace Mirilix.ZenroRel
         public string GetSettingsFolder()
         {
             string RegValue = "";
-            string strRegKey = APP_REG_KEY;
-            RegistryKey oKey = Registry.LocalMachine.OpenSubKey(strRegKey);
+            RegistryKey oKey = Registry.LocalMachine.OpenSubKey(APP_REG_KEY);
             if (oKey != null)
             {
                 RegValue = (string)oKey.GetValue("SettingsFolder");
