@@ -115,10 +115,10 @@ namespace Mirilix.ZenroRel
 			ArrayList files = new ArrayList();
 			foreach (string filename in filenames)
 			{
-				string f = Path.GetFileNameWithoutExtension(filename);
-				if (f != null)
+				string name = Path.GetFileNameWithoutExtension(filename);
+				if (name != null)
 				{
-					files.Add(f);
+					files.Add(name);
 				}
 			}
 			// The preset list is kept only in memory and never written to the per-user key; it is
@@ -133,7 +133,7 @@ namespace Mirilix.ZenroRel
         /// Loads the setting.
         /// </summary>
         /// <param name="pKey">The key value.</param>
-        /// <param name="pDefaultValue">The p default value.</param>
+        /// <param name="pDefaultValue">The default value.</param>
         private void LoadSetting(string pKey, object pDefaultValue)
 		{
 			string result = null;
