@@ -46,7 +46,7 @@ namespace Mirilix.ZenroRel
 			{
 				// Any failure is logged here and whatever names were already added are still
 				// returned.
-				Mirilix.SDK.PushbuttonPub.log.Err ( CLASS_NAME+"GetJobOptions()", (string) null, excUnhandled );
+				Mirilix.SDK.PushbuttonPub.log.Err ( CLASS_NAME+"GetJobOptions()", null, excUnhandled );
 			}
 
 			return ( alReturn );
