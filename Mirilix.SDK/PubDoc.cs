@@ -238,7 +238,7 @@ namespace Mirilix.SDK
 		{
 			// Preset to -9, so a throw before SaveAsEx returns and logs as the malformed-PS
 			// result.
-			pbSaveAsResultEnu eSaveResult = (pbSaveAsResultEnu)(-9); //Hardcoded - All malformed PS
+			pbSaveAsResultEnu eSaveResult = pbSaveAsResultEnu.ConverterFailed; // All malformed PS
 
 			try
 			{
@@ -262,7 +262,7 @@ namespace Mirilix.SDK
 
 				// ErrorDescription is copied only for the -9 result. Other failures leave the
 				// previous text in place.
-				if ((int) eSaveResult == -9)    //Hardcoded - All malformed PS
+				if (eSaveResult == pbSaveAsResultEnu.ConverterFailed)    // All malformed PS
 					this.m_sErrorDescription = this.m_oPsDoc.Utils.Converter.ErrorDescription;
                 return eSaveResult;
 			}
