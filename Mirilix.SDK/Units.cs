@@ -124,32 +124,32 @@ namespace Mirilix.SDK
         /// </summary>
         public double Convert(double pInput, BbUnits pBaseUnit, BbUnits pTargetUnit)
         {
-            double Million = 0.0;
+            double dInches = 0.0;
             double Target = 0.0;
 
             switch (pBaseUnit)
             {
                 case BbUnits.Inches:
-                    Million = pInput;
+                    dInches = pInput;
                     break;
                 case BbUnits.Millimeters:
-                    Million = pInput / MillimetersConvert;
+                    dInches = pInput / MillimetersConvert;
                     break;
                 case BbUnits.Pixels:
-                    Million = pInput / PixelsConvert;
+                    dInches = pInput / PixelsConvert;
                     break;
             }
 
             switch (pTargetUnit)
             {
                 case BbUnits.Inches:
-                    Target = Million;
+                    Target = dInches;
                     break;
                 case BbUnits.Millimeters:
-                    Target = Million * MillimetersConvert;
+                    Target = dInches * MillimetersConvert;
                     break;
                 case BbUnits.Pixels:
-                    Target = Million * PixelsConvert;
+                    Target = dInches * PixelsConvert;
                     break;
             }
 
