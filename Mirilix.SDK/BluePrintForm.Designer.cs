@@ -30,7 +30,7 @@ namespace Mirilix.SDK
         {
 			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(BluePrintForm));
 			this.groupBoxLogin = new System.Windows.Forms.GroupBox();
-			this.label1 = new System.Windows.Forms.Label();
+			this.labelUserNameHint = new System.Windows.Forms.Label();
 			this.checkBoxReviewResults = new System.Windows.Forms.CheckBox();
 			this.checkBoxRemSettings = new System.Windows.Forms.CheckBox();
 			this.textBoxUserName = new System.Windows.Forms.TextBox();
@@ -64,7 +64,7 @@ namespace Mirilix.SDK
 			this.panelGraphic.SuspendLayout();
 			this.panelIcons.SuspendLayout();
 			this.SuspendLayout();
-			this.groupBoxLogin.Controls.Add(this.label1);
+			this.groupBoxLogin.Controls.Add(this.labelUserNameHint);
 			this.groupBoxLogin.Controls.Add(this.checkBoxReviewResults);
 			this.groupBoxLogin.Controls.Add(this.checkBoxRemSettings);
 			this.groupBoxLogin.Controls.Add(this.textBoxUserName);
@@ -75,12 +75,12 @@ namespace Mirilix.SDK
 			this.groupBoxLogin.TabIndex = 0;
 			this.groupBoxLogin.TabStop = false;
 			this.groupBoxLogin.Text = "Login";
-			this.label1.Font = new System.Drawing.Font("Arial", 7.8F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-			this.label1.Location = new System.Drawing.Point(104, 64);
-			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(160, 23);
-			this.label1.TabIndex = 7;
-			this.label1.Text = "(leave blank if unknown)";
+			this.labelUserNameHint.Font = new System.Drawing.Font("Arial", 7.8F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.labelUserNameHint.Location = new System.Drawing.Point(104, 64);
+			this.labelUserNameHint.Name = "labelUserNameHint";
+			this.labelUserNameHint.Size = new System.Drawing.Size(160, 23);
+			this.labelUserNameHint.TabIndex = 7;
+			this.labelUserNameHint.Text = "(leave blank if unknown)";
 			this.checkBoxReviewResults.Location = new System.Drawing.Point(400, 64);
 			this.checkBoxReviewResults.Name = "checkBoxReviewResults";
 			this.checkBoxReviewResults.Size = new System.Drawing.Size(152, 24);

@@ -69,7 +69,7 @@ namespace Mirilix.SDK
         private System.Windows.Forms.TextBox	textBoxNumber;
         private System.Windows.Forms.TextBox	textBoxFirm;
         private System.Windows.Forms.LinkLabel	linkLabelClear;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label labelUserNameHint;
 
         private string m_sOrderIdURL;
         private string m_sFtpURL;
