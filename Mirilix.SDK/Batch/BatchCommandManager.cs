@@ -197,7 +197,7 @@ namespace Mirilix.SDK.Batch
 			}
 			catch( Exception eErr ) 
 			{ 
-				PushbuttonPub.log.Err( CLASS_NAME + "InList()", ((BatchCommandEnum )pCmd ) + ", " + pStr + ", " + pIndx, eErr ); 
+				PushbuttonPub.log.Err( CLASS_NAME + "InList()", pCmd + ", " + pStr + ", " + pIndx, eErr ); 
 			}
 			return false;
 		}
@@ -270,7 +270,7 @@ namespace Mirilix.SDK.Batch
 		/// </returns>
 		private bool processAudit()
 		{ 
-			bool		bRetVal		= false;
+			bool		bWasOpen	= false;
 			ANativeDoc          docObject     = null;
 
 			try
@@ -280,7 +280,7 @@ namespace Mirilix.SDK.Batch
 				if ( docObject != null ) 
 				{ 
 					// it is open so just set the flag.
-					bRetVal = true; 
+					bWasOpen = true; 
 				}
 				else
 				{
@@ -291,20 +291,20 @@ namespace Mirilix.SDK.Batch
 				if ( docObject != null )
 				{ 
 					// assume we are good
-					bool bRetVal2 = true;
+					bool bRetVal = true;
 
 
 					// make it active.
-					bRetVal2 &= ActivateDoc( docObject );
+					bRetVal &= ActivateDoc( docObject );
 
 					// audit it
-					bRetVal2 &= docObject.ExeCmd( "AUDIT", m_Command.BFlag ? "TRUE" : "FALSE" );
+					bRetVal &= docObject.ExeCmd( "AUDIT", m_Command.BFlag ? "TRUE" : "FALSE" );
 
 					// close it if it wasn't open already
 
-					if ( !bRetVal ) { docObject.CloseDoc( m_Command.BFlag ); }
+					if ( !bWasOpen ) { docObject.CloseDoc( m_Command.BFlag ); }
 
-					return bRetVal2;
+					return bRetVal;
 				}
 			}
 			catch( Exception eErr ) 
@@ -516,13 +516,13 @@ namespace Mirilix.SDK.Batch
 				#region Set Page Blend Mode
 				if ( m_PushbuttonPub.Plugin.GlobalConversionSettings.GetBool("LineMergeOn") )
 				{ 
-					string bMode	= m_PushbuttonPub.Plugin.GlobalConversionSettings.GetString("LineMergeBlendMode");
-					string bAlpha	= m_PushbuttonPub.Plugin.GlobalConversionSettings.GetString("LineMergeAlpha");
+					string sBlendMode	= m_PushbuttonPub.Plugin.GlobalConversionSettings.GetString("LineMergeBlendMode");
+					string sAlpha	= m_PushbuttonPub.Plugin.GlobalConversionSettings.GetString("LineMergeAlpha");
 					double alpha	= 1.0;
 					// If the alpha text does not parse, the alpha stays at 1.0.
-					try { alpha = double.Parse( bAlpha, PushbuttonPub.NFI ); } catch { }
+					try { alpha = double.Parse( sAlpha, PushbuttonPub.NFI ); } catch { }
 
-					m_PubDoc.SetPageTransparentcy( bMode, alpha ); 
+					m_PubDoc.SetPageTransparentcy( sBlendMode, alpha ); 
 				}
 				#endregion
 
@@ -1160,7 +1160,7 @@ namespace Mirilix.SDK.Batch
 
 		public string GetDefaultLayout()
 		{
-			return batchOptionsForm.GetDefaultLatout();
+			return batchOptionsForm.GetDefaultLayout();
 		}
 
 		public string GetDefaultPageSetup()

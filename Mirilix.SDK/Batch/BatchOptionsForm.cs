@@ -95,7 +95,7 @@ namespace Mirilix.SDK.Batch
 		/// <summary>
 		/// BatchOptions Construtor
 		/// </summary>
-		public BatchOptionsForm(APlugin pAplugin)
+		public BatchOptionsForm(APlugin pPlugin)
 		{
 			//
 			// Required for Windows Form Designer support
@@ -103,7 +103,7 @@ namespace Mirilix.SDK.Batch
 			InitializeComponent();
 			m_oData = new DataHash();
 			m_notLoaded = true;
-			m_oPlugin = pAplugin;
+			m_oPlugin = pPlugin;
 			m_bLoadingSettings = false;
 		}
 
@@ -459,18 +459,18 @@ namespace Mirilix.SDK.Batch
 				checkBoxDeleteTemporaryPostscriptFiles.Checked = m_oData.GetBool(DELETE_PS);
 				checkBoxSilentProcessing.Checked		= m_oData.GetBool(SILENT_PLOT);
 				checkBoxShowStartup.Checked				= m_oData.GetBool(SHOW_ON_STARTUP);
-				checkBoxLineMerge.Checked				= (bool) m_oPlugin.GlobalConversionSettings.GetBool(LINE_MERGE);
+				checkBoxLineMerge.Checked				= m_oPlugin.GlobalConversionSettings.GetBool(LINE_MERGE);
 
 				// The flag stays set while the hyperlink and attribute boxes are filled from saved
 				// values, so checkBoxTransferBlockAttributeData_CheckedChanged does not show its
 				// reminder for a value the user did not change.
 				m_bLoadingSettings = true;
 
-				checkBoxText.Checked = (bool) m_oPlugin.GlobalConversionSettings.GetBool(TRANS_TEXT_HLINKS);
-				checkBoxBlocksAndXRefs.Checked = (bool) m_oPlugin.GlobalConversionSettings.GetBool(TRANS_BLOCK_HLINKS);
-				checkBoxViewports.Checked = (bool) m_oPlugin.GlobalConversionSettings.GetBool(TRANS_VPORT_HLINKS);
-				checkBoxDrawingEntities.Checked = (bool) m_oPlugin.GlobalConversionSettings.GetBool(TRANS_DRAW_HLINKS);
-				checkBoxTransferBlockAttributeData.Checked = (bool) m_oPlugin.GlobalConversionSettings.GetBool(TRANS_ATTRIBUTES);
+				checkBoxText.Checked = m_oPlugin.GlobalConversionSettings.GetBool(TRANS_TEXT_HLINKS);
+				checkBoxBlocksAndXRefs.Checked = m_oPlugin.GlobalConversionSettings.GetBool(TRANS_BLOCK_HLINKS);
+				checkBoxViewports.Checked = m_oPlugin.GlobalConversionSettings.GetBool(TRANS_VPORT_HLINKS);
+				checkBoxDrawingEntities.Checked = m_oPlugin.GlobalConversionSettings.GetBool(TRANS_DRAW_HLINKS);
+				checkBoxTransferBlockAttributeData.Checked = m_oPlugin.GlobalConversionSettings.GetBool(TRANS_ATTRIBUTES);
 
 				m_bLoadingSettings = false;
 
@@ -517,8 +517,8 @@ namespace Mirilix.SDK.Batch
 
 				// The stored index must be within the item list (0–3 for layout, 0–2 for page
 				// setup), or setting SelectedIndex throws.
-				comboBoxDefaultLayout.SelectedIndex		= (int) m_oData.GetInt(DEFAULT_LAYOUT);
-				comboBoxDefaultPageSetup.SelectedIndex	= (int) m_oData.GetInt(DEFAULT_PAGESETUP);
+				comboBoxDefaultLayout.SelectedIndex		= m_oData.GetInt(DEFAULT_LAYOUT);
+				comboBoxDefaultPageSetup.SelectedIndex	= m_oData.GetInt(DEFAULT_PAGESETUP);
 		}
 
 		/// <summary>
@@ -536,8 +536,8 @@ namespace Mirilix.SDK.Batch
 			m_oPlugin.GlobalConversionSettings.Set(LINE_MERGE,		( checkBoxLineMerge.Checked ? "1" : "0" ) );
 			m_oData.Set(LINE_QUALITY,		( radioButtonPrint.Checked ? "0" : "1" ));
 			m_oData.Set(JOB_OPT_FILE,		comboBoxRasterImageQuality.Text );
-			m_oData.Set(DEFAULT_LAYOUT,		(int) comboBoxDefaultLayout.SelectedIndex );
-			m_oData.Set(DEFAULT_PAGESETUP,	(int) comboBoxDefaultPageSetup.SelectedIndex );
+			m_oData.Set(DEFAULT_LAYOUT,		comboBoxDefaultLayout.SelectedIndex );
+			m_oData.Set(DEFAULT_PAGESETUP,	comboBoxDefaultPageSetup.SelectedIndex );
 			SaveSettings();
 
 			m_oPlugin.GlobalConversionSettings.Set(TRANS_TEXT_HLINKS,	checkBoxText.Checked ? "1" : "0" );
@@ -562,7 +562,7 @@ namespace Mirilix.SDK.Batch
 				return m_oData;
 			}
 		}
-		public string GetDefaultLatout()
+		public string GetDefaultLayout()
 		{
 			// Returns the display text for the stored index, e.g. index 1 gives "Model".
 			comboBoxDefaultLayout.SelectedIndex = Data.GetInt( DEFAULT_LAYOUT );
@@ -605,20 +605,20 @@ namespace Mirilix.SDK.Batch
 		}
 		private void LoadSetting( string pKey, object pDefaultValue )
 		{
-			string lTemp = null;
+			string sValue = null;
 			try
 			{
 				/// Get Setting or Default if null
-				lTemp = (string) m_oRegKey.GetValue( pKey, pDefaultValue );
+				sValue = (string) m_oRegKey.GetValue( pKey, pDefaultValue );
 			}
 			catch( Exception )
 			{
 				/// Value was probably missing so use default
-				lTemp = (string)pDefaultValue;
+				sValue = (string)pDefaultValue;
 			}
-			if( lTemp != null )
+			if( sValue != null )
 			{
-				m_oData.Set( pKey, lTemp );
+				m_oData.Set( pKey, sValue );
 			}
 		}
 		/// <summary>
@@ -655,12 +655,12 @@ namespace Mirilix.SDK.Batch
 		}
 		private void SaveSetting( string pKey )
 		{
-			string lTemp	= m_oData.GetString( pKey );
-			if( lTemp != null )
+			string sValue	= m_oData.GetString( pKey );
+			if( sValue != null )
 			{
 				try
 				{
-					m_oRegKey.SetValue( pKey, lTemp );
+					m_oRegKey.SetValue( pKey, sValue );
 				}
 				catch( Exception )
 				{
