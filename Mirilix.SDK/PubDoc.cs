@@ -54,7 +54,7 @@ namespace Mirilix.SDK
 				PushbuttonPub.log.Begin("SDK.PubDoc.AddPsFile()");
                 // The -1 casts pass "not specified" for orientation and compression. pSpecialType
                 // is cast directly, so callers must pass pbPsFileTypeEnu values.
-                iPageNo = (int)  this.m_oPsDoc.AddPsFileEx(pFileName, pWidth, pHeight, (pbPsOrientationEnu)(-1), pResolution, (pbCompressionEnu)(-1), pJobOptions, (pbPsFileTypeEnu) pSpecialType);
+                iPageNo = this.m_oPsDoc.AddPsFileEx(pFileName, pWidth, pHeight, (pbPsOrientationEnu)(-1), pResolution, (pbCompressionEnu)(-1), pJobOptions, (pbPsFileTypeEnu) pSpecialType);
 			}
 			finally
 			{
@@ -149,7 +149,7 @@ namespace Mirilix.SDK
 			PushbuttonPub.log.Debug("SDK.PubDoc.AddFileAttachment()", pFileName);
 			// A null result means the attachment was not added, for example because the file does
 			// not exist.
-			return ((AnnAttachment) m_oPsDoc.AddFileAttach(pPage, pX, pY, pFileName)) != null;
+			return m_oPsDoc.AddFileAttach(pPage, pX, pY, pFileName) != null;
 		}
 
 		/// <summary>
