@@ -131,18 +131,18 @@ namespace Mirilix.PbMngr5
 		}
 
 		/// <summary>
-		/// Appends File2's full text to the end of File1, creating File1 if absent; returns false
+		/// Appends pSourceFile's full text to the end of pDestFile, creating pDestFile if absent; returns false
 		/// on any IO error.
 		/// </summary>
-		public bool FileAppend(string File1, string File2)
+		public bool FileAppend(string pDestFile, string pSourceFile)
 		{
 			try
 			{
 				FormPbMngr.log.Begin("MirilixPlugin.FileAppend");
-				using (StreamWriter streamWriter = File.AppendText(File1))
-				using (StreamReader stremReader = new StreamReader(File.OpenRead(File2)))
+				using (StreamWriter streamWriter = File.AppendText(pDestFile))
+				using (StreamReader streamReader = new StreamReader(File.OpenRead(pSourceFile)))
 				{
-					streamWriter.Write(stremReader.ReadToEnd());
+					streamWriter.Write(streamReader.ReadToEnd());
 				}
 				return true;
 			}
