@@ -66,21 +66,21 @@ namespace Mirilix.PbMngr5
 					m_sProductName = (string)key.GetValue("ProductName");
 					m_sDescription = m_sProductName;
 					RegistryKey currKey;
-					string selVer = "";
-					string selLoader = "";
+					string machineLoader = "";
+					string userLoader = "";
 					currKey = Registry.CurrentUser.OpenSubKey(m_sRegKeyPath + REG_KEY_ARX_SUBPATH);
 					if (currKey != null)
 					{
-						selLoader = (string)currKey.GetValue(REG_KEY_ARX16_LOADER);
+						userLoader = (string)currKey.GetValue(REG_KEY_ARX16_LOADER);
 						currKey.Close();
 					}
 					currKey = Registry.LocalMachine.OpenSubKey(REG_KEY_ARX16_PATH);
 					if (currKey != null)
 					{
-						selVer = (string)currKey.GetValue(REG_KEY_ARX16_LOADER);
+						machineLoader = (string)currKey.GetValue(REG_KEY_ARX16_LOADER);
 						currKey.Close();
 					}
-					m_bSelected = selLoader == selVer;
+					m_bSelected = userLoader == machineLoader;
 					m_bIsInitialized = true;
 				}
 				key.Close();

@@ -17,8 +17,8 @@ namespace Mirilix.PbMngr5
 		/// The key path is handed to the base class and later used as m_sRegKeyPath for the Excel,
 		/// PowerPoint and Word add-in keys.
 		/// </summary>
-		public OfficePlugin( string pAutoCADKeyPath )
-			: base( pAutoCADKeyPath )
+		public OfficePlugin( string pOfficeKeyPath )
+			: base( pOfficeKeyPath )
 		{
 			Init();
 		}  // Constructor

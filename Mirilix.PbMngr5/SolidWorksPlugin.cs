@@ -35,11 +35,11 @@ namespace Mirilix.PbMngr5
 				{
 					// When either key is missing, m_bSelected keeps its earlier value instead of
 					// being reset to false.
-					RegistryKey _Reg2 = Registry.CurrentUser.OpenSubKey( REG_KEY_SW_CURRENTUSER );
-					if ( _Reg2 != null )
+					RegistryKey _StartupReg = Registry.CurrentUser.OpenSubKey( REG_KEY_SW_CURRENTUSER );
+					if ( _StartupReg != null )
 					{
-						m_bSelected = ((string) _Reg.GetValue( "CLSID" ) == (string)_Reg2.GetValue( "" ));
-						_Reg2.Close();
+						m_bSelected = ((string) _Reg.GetValue( "CLSID" ) == (string)_StartupReg.GetValue( "" ));
+						_StartupReg.Close();
 					}
 					_Reg.Close();
 				}
