@@ -135,7 +135,7 @@ namespace Mirilix.PbMngr5
 				File.Delete(destFolder + BB_MENU_MNS);
 				File.Delete(destFolder + BB_MENU_MNU);
 
-				// Restore original autoDeck menu files.
+				// Restore original AutoDesk menu files.
 				File.Copy(destFolder + "BB_" + ACAD_MENU_MNS,	destFolder + ACAD_MENU_MNS, true);
 				File.Copy(destFolder + "BB_" + ACAD_MENU_MNU,	destFolder + ACAD_MENU_MNU, true);
 
