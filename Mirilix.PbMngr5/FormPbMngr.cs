@@ -55,8 +55,8 @@ public class FormPbMngr : System.Windows.Forms.Form
 	const string     LOG_BREWERY2      = "Brewery2.log";
 
 	private System.Windows.Forms.MainMenu mainMenu;
-	private System.Windows.Forms.MenuItem menuItem7;
-	private System.Windows.Forms.MenuItem menuItem11;
+	private System.Windows.Forms.MenuItem menuItemToolsSeparator;
+	private System.Windows.Forms.MenuItem menuItemHelpSeparator;
 	private System.Windows.Forms.Label labelApps;
 	private System.Windows.Forms.CheckedListBox checkedListBox;
 	private System.Windows.Forms.Panel panelBrew;
@@ -73,7 +73,7 @@ public class FormPbMngr : System.Windows.Forms.Form
 	private System.Windows.Forms.MenuItem menuItemHelpAutoCAD;
 	private System.Windows.Forms.MenuItem menuItemHelpSolidWorks;
 	private System.Windows.Forms.MenuItem menuItemAbout;
-	private System.Windows.Forms.MenuItem menuItem1;
+	private System.Windows.Forms.MenuItem menuItemFileSeparator;
 	private System.Windows.Forms.MenuItem menuItemShowLog;
 	private System.Windows.Forms.TabControl tabControlMain;
 	private System.Windows.Forms.TabPage tabPagePlugin;
@@ -197,17 +197,17 @@ public class FormPbMngr : System.Windows.Forms.Form
 		this.mainMenu = new System.Windows.Forms.MainMenu();
 		this.menuItemFiles = new System.Windows.Forms.MenuItem();
 		this.menuItemShowLog = new System.Windows.Forms.MenuItem();
-		this.menuItem1 = new System.Windows.Forms.MenuItem();
+		this.menuItemFileSeparator = new System.Windows.Forms.MenuItem();
 		this.menuItemSaveAndExit = new System.Windows.Forms.MenuItem();
 		this.menuItemTools = new System.Windows.Forms.MenuItem();
 		this.menuItemRegisterPbPDF = new System.Windows.Forms.MenuItem();
 		this.menuItemUnregisterPbPDF = new System.Windows.Forms.MenuItem();
-		this.menuItem7 = new System.Windows.Forms.MenuItem();
+		this.menuItemToolsSeparator = new System.Windows.Forms.MenuItem();
 		this.menuItemReinstallPrinter = new System.Windows.Forms.MenuItem();
 		this.menuItemHelp = new System.Windows.Forms.MenuItem();
 		this.menuItemHelpAutoCAD = new System.Windows.Forms.MenuItem();
 		this.menuItemHelpSolidWorks = new System.Windows.Forms.MenuItem();
-		this.menuItem11 = new System.Windows.Forms.MenuItem();
+		this.menuItemHelpSeparator = new System.Windows.Forms.MenuItem();
 		this.menuItemAbout = new System.Windows.Forms.MenuItem();
 		this.panelBrew = new System.Windows.Forms.Panel();
 		this.textBoxDescription = new System.Windows.Forms.TextBox();
@@ -295,7 +295,7 @@ public class FormPbMngr : System.Windows.Forms.Form
 		this.menuItemFiles.Index = 0;
 		this.menuItemFiles.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																																								this.menuItemShowLog,
-																																								this.menuItem1,
+																																								this.menuItemFileSeparator,
 																																								this.menuItemSaveAndExit});
 		this.menuItemFiles.Text = "&File";
 		// 
@@ -305,10 +305,10 @@ public class FormPbMngr : System.Windows.Forms.Form
 		this.menuItemShowLog.Text = "Show Log";
 		this.menuItemShowLog.Click += new System.EventHandler(this.menuItemShowLog_Click);
 		// 
-		// menuItem1
+		// menuItemFileSeparator
 		// 
-		this.menuItem1.Index = 1;
-		this.menuItem1.Text = "-";
+		this.menuItemFileSeparator.Index = 1;
+		this.menuItemFileSeparator.Text = "-";
 		// 
 		// menuItemSaveAndExit
 		// 
@@ -322,7 +322,7 @@ public class FormPbMngr : System.Windows.Forms.Form
 		this.menuItemTools.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																																							 this.menuItemRegisterPbPDF,
 																																							 this.menuItemUnregisterPbPDF,
-																																							 this.menuItem7,
+																																							 this.menuItemToolsSeparator,
 																																							 this.menuItemReinstallPrinter});
 		this.menuItemTools.Text = "&Tools";
 		// 
@@ -338,10 +338,10 @@ public class FormPbMngr : System.Windows.Forms.Form
 		this.menuItemUnregisterPbPDF.Text = "Release Pushbutton PDF License";
 		this.menuItemUnregisterPbPDF.Click += new System.EventHandler(this.menuItemUnregisterPbPDF_Click);
 		// 
-		// menuItem7
+		// menuItemToolsSeparator
 		// 
-		this.menuItem7.Index = 2;
-		this.menuItem7.Text = "-";
+		this.menuItemToolsSeparator.Index = 2;
+		this.menuItemToolsSeparator.Text = "-";
 		// 
 		// menuItemReinstallPrinter
 		// 
@@ -355,7 +355,7 @@ public class FormPbMngr : System.Windows.Forms.Form
 		this.menuItemHelp.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																																							 this.menuItemHelpAutoCAD,
 																																							 this.menuItemHelpSolidWorks,
-																																							 this.menuItem11,
+																																							 this.menuItemHelpSeparator,
 																																							 this.menuItemAbout});
 		this.menuItemHelp.Text = "&Help";
 		// 
@@ -371,10 +371,10 @@ public class FormPbMngr : System.Windows.Forms.Form
 		this.menuItemHelpSolidWorks.Text = "Pushbutton PDF for SolidWorks...";
 		this.menuItemHelpSolidWorks.Click += new System.EventHandler(this.menuItemHelpSolidWorks_Click);
 		// 
-		// menuItem11
+		// menuItemHelpSeparator
 		// 
-		this.menuItem11.Index = 2;
-		this.menuItem11.Text = "-";
+		this.menuItemHelpSeparator.Index = 2;
+		this.menuItemHelpSeparator.Text = "-";
 		// 
 		// menuItemAbout
 		// 
