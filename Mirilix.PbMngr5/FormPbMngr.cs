@@ -930,7 +930,7 @@ public class FormPbMngr : System.Windows.Forms.Form
 		this.checkBoxAnsiPageSizes.Size = new System.Drawing.Size(72, 24);
 		this.checkBoxAnsiPageSizes.TabIndex = 30;
 		this.checkBoxAnsiPageSizes.Text = "ANSI";
-		this.checkBoxAnsiPageSizes.CheckedChanged += new System.EventHandler(this.checkBoxAnsi_CheckedChanged);
+		this.checkBoxAnsiPageSizes.CheckedChanged += new System.EventHandler(this.checkBoxAnsiPageSizes_CheckedChanged);
 		// 
 		// buttonPageSizesClear
 		// 
@@ -2167,7 +2167,7 @@ public class FormPbMngr : System.Windows.Forms.Form
 		}
 	}
 
-	private void checkBoxAnsi_CheckedChanged(object sender, System.EventArgs e)
+	private void checkBoxAnsiPageSizes_CheckedChanged(object sender, System.EventArgs e)
 	{
 		PageSizeFilter("ANSI", this.checkBoxAnsiPageSizes.Checked);
 	}
