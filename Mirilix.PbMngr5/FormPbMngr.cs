@@ -1064,19 +1064,19 @@ public class FormPbMngr : System.Windows.Forms.Form
 
 				if (reg != null)
 				{
-					string sIntallRootPath	= (string)reg.GetValue("InstallFolder") + @"\Printer Support\Win2000\"; 
+					string sInstallRootPath	= (string)reg.GetValue("InstallFolder") + @"\Printer Support\Win2000\"; 
 					reg.Close();
 
 					// Any text other than "A4", including an empty one, falls back to the Letter
 					// PPD. The combo items set in InitializeComponent must keep these exact names.
 					if (comboBoxDefaultPage.Text == "A4")
-						File.Copy(sIntallRootPath + "BbPs2Pdf_A4.ppd", sIntallRootPath + "BbPs2Pdf.ppd", true);
+						File.Copy(sInstallRootPath + "BbPs2Pdf_A4.ppd", sInstallRootPath + "BbPs2Pdf.ppd", true);
 					else
-						File.Copy(sIntallRootPath + "BbPs2Pdf_Letter.ppd", sIntallRootPath + "BbPs2Pdf.ppd", true);
+						File.Copy(sInstallRootPath + "BbPs2Pdf_Letter.ppd", sInstallRootPath + "BbPs2Pdf.ppd", true);
 
 					// File.Copy keeps the source file's write time. This stamps the copy as
 					// changed now.
-					File.SetLastWriteTime(sIntallRootPath + "BbPs2Pdf.ppd", DateTime.Now);
+					File.SetLastWriteTime(sInstallRootPath + "BbPs2Pdf.ppd", DateTime.Now);
 
 					// The default page size is stored under HKLM here, and under HKCU by
 					// SaveAndExit. Writing HKLM needs rights to that hive, and a failure is only
@@ -1296,11 +1296,11 @@ public class FormPbMngr : System.Windows.Forms.Form
 
 				if (args.Length > 0) 
 				{
-					string sTemp = args[0];
+					string sSwitch = args[0];
         
 					// Only args[0] picks the action. An unknown switch does nothing and exits
 					// quietly. "/register" reads all the arguments again itself.
-					switch (sTemp.ToLower())
+					switch (sSwitch.ToLower())
 					{	
 					  case "/install_user":		f.ProcessInstallUser(); break;
 					  case "/install":				f.ProcessInstall();  break;
@@ -1670,10 +1670,10 @@ public class FormPbMngr : System.Windows.Forms.Form
 			}
 
 			// Every media entry saves its own state, whether or not it was changed.
-			foreach (Mirilix.SDK.Media m in checkedListBoxPageSizes.Items)
+			foreach (Mirilix.SDK.Media media in checkedListBoxPageSizes.Items)
 			{
-				m.Display = checkedListBoxPageSizes.CheckedItems.Contains(m);
-				m.Save();
+				media.Display = checkedListBoxPageSizes.CheckedItems.Contains(media);
+				media.Save();
 			}
 
 			if (this.textBoxPC3Folder.Text != m_sPC3Path)
@@ -2123,20 +2123,20 @@ public class FormPbMngr : System.Windows.Forms.Form
 			Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Mirilix Software\Pushbutton PDF\AutoCAD\Media");
 		if (reg != null)
 		{
-    	string[] sVersions = reg.GetSubKeyNames();
+    	string[] sMediaNames = reg.GetSubKeyNames();
 			reg.Close();
 
-			ArrayList m = new ArrayList();
-    	foreach (String sVersion in sVersions) 
+			ArrayList medias = new ArrayList();
+    	foreach (String sMediaName in sMediaNames) 
 			{
-				Mirilix.SDK.Media media = new Mirilix.SDK.Media(sVersion);
-				m.Add(media);
+				Mirilix.SDK.Media media = new Mirilix.SDK.Media(sMediaName);
+				medias.Add(media);
 			}
 
 			// Sorting needs Media to be comparable. Otherwise ArrayList.Sort throws, and the list
 			// stays empty.
-			m.Sort();
-    	foreach (Mirilix.SDK.Media media in m) 
+			medias.Sort();
+    	foreach (Mirilix.SDK.Media media in medias) 
 			{
 				this.checkedListBoxPageSizes.Items.Add(media, media.Display);
 			}
@@ -2150,8 +2150,8 @@ public class FormPbMngr : System.Windows.Forms.Form
 		{
 			// The items are copied first. IndexOf then finds each Media in the live list to set
 			// its check box.
-			ArrayList m = new ArrayList(this.checkedListBoxPageSizes.Items);
-    	foreach (Mirilix.SDK.Media media in m) 
+			ArrayList medias = new ArrayList(this.checkedListBoxPageSizes.Items);
+    	foreach (Mirilix.SDK.Media media in medias) 
 			{
 				if (media.FormType == pFormType)
 				{
